@@ -127,7 +127,7 @@ namespace AlmeRia.Data.Application
         }
         /// <summary>
         /// Adds the step and then gives every existing run of its scenario a matching ExecutionStep
-        /// with status New and no screenshot. This keeps earlier runs aligned with the scenario's
+        /// with status Undefined and no screenshot. This keeps earlier runs aligned with the scenario's
         /// step list.
         /// </summary>
         public Step AddStepAndUpdateExecutions(Step step)
@@ -145,7 +145,7 @@ namespace AlmeRia.Data.Application
                 AddExecutionStep(new ExecutionStep
                 {
                     ExecutionId = execution.Id,
-                    ExecutionStepStatus = ExecutionStepStatus.New,
+                    ExecutionStepStatus = ExecutionStepStatus.Undefined,
                     PrintId = null,
                     StepId = step.Id
                 });
@@ -335,14 +335,14 @@ namespace AlmeRia.Data.Application
             _dataBaseAccess.Context().SaveChanges();
         }
         /// <summary>
-        /// The steps are reloaded after the detach. ReorderSteps is called with true so the
+        /// The other steps are reloaded after the detach. ReorderSteps is called with true so the
         /// remaining positions close the gap left by the removed step, and the reorder and the
         /// delete are saved together.
         /// </summary>
         public void DeleteStep(Step step)
         {
             detachEntity<Step>(s => s.Id == step.Id);
-            IList<Step> steps = GetSteps(step.ScenarioId);
+            IList<Step> steps = GetSteps(step.ScenarioId).Where(s => s.Id != step.Id).ToList();
             steps.ReorderSteps(step, true);
             _dataBaseAccess.Context().UpdateRange(steps);
             _dataBaseAccess.Context().Remove(step);
@@ -631,22 +631,21 @@ namespace AlmeRia.Data.Application
         }
 
         /// <summary>
-        /// Removes only the first ExecutionStep found for this step. Any tracked instance with that
-        /// StepId is detached first so that Remove can attach p.
+        /// Removes every ExecutionStep of this step, one per execution. The rows are loaded
+        /// tracked, so Remove needs no detach first.
         /// </summary>
         public void DeleteExecutionStepByStep(int stepId)
         {
             try
             {
-                // A step with no execution rows leaves p null, and then nothing is removed or
+                // A step with no execution rows leaves p empty, and then nothing is removed or
                 // saved.
-                var p = _dataBaseAccess.Context().ExecutionStep.Where(p => p.StepId == stepId).FirstOrDefault();
+                var p = _dataBaseAccess.Context().ExecutionStep.Where(p => p.StepId == stepId).ToList();
 
-                detachEntity<ExecutionStep>(s => s.StepId == stepId);
-                if (p != null)
+                if (p.Count > 0)
                 {
 
-                    _dataBaseAccess.Context().Remove(p);
+                    _dataBaseAccess.Context().RemoveRange(p);
                     _dataBaseAccess.Context().SaveChanges();
                 }
             }

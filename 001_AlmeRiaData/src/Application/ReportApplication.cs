@@ -111,12 +111,12 @@ namespace AlmeRia.Data.Application
                             // exception.
                             switch (executionStep.ExecutionStepStatus)
                             {
-                                case ExecutionStepStatus.Created:
-                                case ExecutionStepStatus.Cancelado: step1.Skip(""); break;
-                                case ExecutionStepStatus.Success: step1.Pass(message);
+                                case ExecutionStepStatus.Undefined:
+                                case ExecutionStepStatus.NotExecuted: step1.Skip(""); break;
+                                case ExecutionStepStatus.Passed: step1.Pass(message);
                                     if (print is not null)
                                         step1.AddScreenCaptureFromBase64String(print.Base64, print.GeneratedAt.ToString("yyyyMMdd")); break;
-                                case ExecutionStepStatus.Failed: step1.Fail(message);
+                                case ExecutionStepStatus.Fail: step1.Fail(message);
                                     if (print is not null)
                                         step1.AddScreenCaptureFromBase64String(print.Base64, print.GeneratedAt.ToString("yyyyMMdd")); break;
 
@@ -125,7 +125,7 @@ namespace AlmeRia.Data.Application
 
                             // Skipped steps keep the library's default timestamps, since their
                             // recorded times are not copied.
-                            if (executionStep.ExecutionStepStatus != ExecutionStepStatus.Cancelado && executionStep.ExecutionStepStatus != ExecutionStepStatus.Created)
+                            if (executionStep.ExecutionStepStatus != ExecutionStepStatus.NotExecuted && executionStep.ExecutionStepStatus != ExecutionStepStatus.Undefined)
                             {
                                 step1.Model.StartTime = executionStep.StartTime;
                                 step1.Model.EndTime = executionStep.EndTime;

@@ -55,11 +55,11 @@ public static class StepExtension
 
     public static ExecutionStep TransformStepsInExecutionStep(this Step step, Execution execution)
     {
-        // Id 0 lets the database assign the key; every new step starts as Pending with no print.
+        // Id 0 lets the database assign the key; every new step starts as Undefined with no print.
         return new ExecutionStep () {
             Id = 0,
             ExecutionId = execution.Id,
-            ExecutionStepStatus = ExecutionStepStatus.Pending,
+            ExecutionStepStatus = ExecutionStepStatus.Undefined,
             PrintId = null,
             StepId = step.Id
         };

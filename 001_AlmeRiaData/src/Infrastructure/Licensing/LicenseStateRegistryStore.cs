@@ -42,7 +42,7 @@ namespace AlmeRia.Data.Infrastructure.Licensing
                     var json = JsonSerializer.Serialize(license);
                     byte[] encryptedBytes = ProtectedData.Protect(
                         Encoding.UTF8.GetBytes(json),
-                        entropy: null,
+                        optionalEntropy: null,
                         scope: DataProtectionScope.LocalMachine
                     );
                     key.SetValue(ObfLicenseValueName, encryptedBytes, RegistryValueKind.Binary);
@@ -78,7 +78,7 @@ namespace AlmeRia.Data.Infrastructure.Licensing
                     // to the caller.
                     byte[] decrypted = ProtectedData.Unprotect(
                         encryptedBytes,
-                        entropy: null,
+                        optionalEntropy: null,
                         scope: DataProtectionScope.LocalMachine
                     );
                     string json = Encoding.UTF8.GetString(decrypted);

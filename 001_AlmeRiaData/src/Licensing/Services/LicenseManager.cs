@@ -538,7 +538,7 @@ namespace AlmeRia.Data.Licensing.Services
                 return (false, errorMessage);
             }
 
-            var (licenseData, _) = verifyLicense.GetLicense();
+            var (licenseData, _, _) = verifyLicense.GetLicense();
             if (licenseData != null)
             {
                 SetLicenseAsRegular(licenseData);
@@ -778,7 +778,7 @@ namespace AlmeRia.Data.Licensing.Services
             var local = Path.Combine(tmpDir, purchaseId + ".license");
 
             // FileMode.Create overwrites any earlier partial download for the same purchase.
-            await using var fs = new FileStream(local, FileMode.Create);
+            using var fs = new FileStream(local, FileMode.Create);
             await resp.Content.CopyToAsync(fs);
             return local;
         }
