@@ -178,7 +178,7 @@ namespace AlmeRia.App
             }
         }
         /// <summary>
-        /// Created and Blocked both reset to neutral colors. Any other status leaves the colors as
+        /// Undefined and NotExecuted both reset to neutral colors. Any other status leaves the colors as
         /// they were.
         /// </summary>
         private void changePrintAppearance(ExecutionStep executionStep)
@@ -191,14 +191,14 @@ namespace AlmeRia.App
                     bntFalhou.BackColor = Color.White;
                     bntFalhou.ForeColor = Color.Black;
                     break;
-                case ExecutionStepStatus.NotPassed:
+                case ExecutionStepStatus.Fail:
                     bntFalhou.BackColor = Color.DarkRed;
                     bntFalhou.ForeColor = Color.White;
                     btnPassou.BackColor = Color.White;
                     btnPassou.ForeColor = Color.Black;
                     break;
-                case ExecutionStepStatus.Created:
-                case ExecutionStepStatus.Blocked:
+                case ExecutionStepStatus.Undefined:
+                case ExecutionStepStatus.NotExecuted:
                     bntFalhou.BackColor = Color.White;
                     btnPassou.BackColor = Color.White;
                     bntFalhou.ForeColor = Color.Black;
@@ -334,7 +334,7 @@ namespace AlmeRia.App
                 ExecutionStep executionStep = getCurrentExecutionStep();
                 executionStep.StartTime = startTime;
                 executionStep.EndTime = DateTime.Now;
-                executionStep.ExecutionStepStatus = ExecutionStepStatus.NotPassed;
+                executionStep.ExecutionStepStatus = ExecutionStepStatus.Fail;
                 _scenarioCommand.UpdateExecutionStep(executionStep);
                 TakeScreenshot(executionStep);
                 // Moves on only after the result and screenshot are stored. On the last step the

@@ -400,6 +400,8 @@ public class LicenseExpiredForm : Form
         StartPosition = FormStartPosition.CenterScreen;
         Text = "Licença Expirada";
         ControlBox = false;
+        FormClosing += LicenseExpired_FormClosing;
+        KeyDown += LicenseExpiredForm_KeyDown;
         ((System.ComponentModel.ISupportInitialize)picWarning).EndInit();
         ResumeLayout(false);
         PerformLayout();

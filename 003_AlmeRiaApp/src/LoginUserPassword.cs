@@ -53,6 +53,35 @@ namespace AlmeRia.App
         }
 
         /// <summary>
+        /// Sends the user and password to the site's sign-in; on success the dialog closes with OK,
+        /// otherwise the user is told and the inputs come back.
+        /// </summary>
+        private async Task LoginToSiteAsync()
+        {
+            TreatComponentsOnConnecting(false);
+            try
+            {
+                using var client = new HttpClient();
+                var body = Newtonsoft.Json.JsonConvert.SerializeObject(new { username = txtBoxUsername.Text.Trim(), password = txtBoxPassword.Text });
+                using var response = await client.PostAsync(AlmeRia.Data.Infrastructure.Configuration.AppSettingsInfo.AppSettings.SiteURL + "/login",
+                    new StringContent(body, System.Text.Encoding.UTF8, "application/json"));
+                if (response.IsSuccessStatusCode)
+                {
+                    _isPassed = true;
+                    DialogResult = DialogResult.OK;
+                    Close();
+                    return;
+                }
+                MessageBox.Show("Usuário ou senha inválidos.", "Informação", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show("Não foi possível conectar ao site. Erro: " + ex.Message, "Erro", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+            TreatComponentsOnConnecting(true);
+        }
+
+        /// <summary>
         /// Enter in the password box starts the same login as the login button.
         /// </summary>
         private void PressKeyEnterOnPassword(object sender, KeyPressEventArgs e)

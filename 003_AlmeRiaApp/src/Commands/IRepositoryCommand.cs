@@ -31,7 +31,7 @@ namespace AlmeRia.App.Commands
         /// <summary>
         /// isRoot creates the entity at the top of the tree instead of under parentNodeName.
         /// </summary>
-        RepositoryEntity AddNewEntity(RepositoryEntityTypes entityType, string description, string parentNodeName, bool isRoot);
+        RepositoryEntity AddNewEntity(RepositoryEntityTypes entityType, string description, string parentNodeName, bool isRoot = false);
 
         /// <summary>
         /// Null name or description arguments are optional and default to null.

@@ -277,9 +277,9 @@ namespace AlmeRia.App.Commands
                 _applicationCommand.DeleteExecutionStepByStep(stepId);
                 _applicationCommand.DeleteStep(new Step() { Id = stepId });
 
-                // The remaining steps are renumbered 1..n in keyword id order, not by their
-                // previous Order; for keyword ids 3, 1, 2 the new orders follow 1, 2, 3.
-                var steps = _applicationCommand.GetSteps(scenarioId).OrderBy(p => p.KeyWordId).ToList();
+                // The remaining steps are renumbered 1..n in their previous Order, which closes
+                // the gap left by the removed step.
+                var steps = _applicationCommand.GetSteps(scenarioId).OrderBy(p => p.Order).ToList();
 
                 int i = 1;
 
@@ -466,7 +466,7 @@ namespace AlmeRia.App.Commands
                 // ones to be filled before execution resumes.
                 var ultimoStepExecutado = GetExecutionSteps(executionID)
                 .ToList()
-                .Where(executionStep => executionStep.ExecutionStepStatus == ExecutionStepStatus.FAILED)
+                .Where(executionStep => executionStep.ExecutionStepStatus == ExecutionStepStatus.Fail)
                 .OrderBy(executionStep => executionStep.StepId)
                 .FirstOrDefault();
 

@@ -1,4 +1,5 @@
 using AlmeRia.App.Models;
+using AlmeRia.App.Models.Enums;
 using AlmeRia.Domain.Entities;
 
 namespace AlmeRia.App.Extensions;
@@ -18,5 +19,20 @@ public static class GaltaroClassExtension
         }
 
         throw new Exception("Class is not valid to transform in RepositoryEntity.");
+    }
+
+    public static RepositoryEntity TransformInRepositoryEntity(this Folder folder)
+    {
+        return new RepositoryEntity { Id = folder.Id, ParentId = folder.ParentId, Name = folder.Name, IsRoot = folder.IsRoot, Type = RepositoryEntityTypes.Folder };
+    }
+
+    public static RepositoryEntity TransformInRepositoryEntity(this Feature feature)
+    {
+        return new RepositoryEntity { Id = feature.Id, ParentId = feature.FolderId, Name = feature.Name, Description = feature.Description, Type = RepositoryEntityTypes.Feature };
+    }
+
+    public static RepositoryEntity TransformInRepositoryEntity(this Scenario scenario)
+    {
+        return new RepositoryEntity { Id = scenario.Id, ParentId = scenario.FeatureId, Name = scenario.Name, Type = RepositoryEntityTypes.Scenario };
     }
 }

@@ -23,7 +23,7 @@ public static class StepExtension
         {
             // Skips group 0 (the whole match including brackets) so only the captured name is
             // kept.
-            matches.Groups.Values.ToList().TakeLast(matches.Groups.Count - 1).ToList().ForEach(capture =>
+            matches.Groups.Cast<Group>().ToList().TakeLast(matches.Groups.Count - 1).ToList().ForEach(capture =>
             {
                 variables.Add(new Variable { Id = 0, KeyId = capture.Value, StepId = step.Id });
             });
@@ -42,7 +42,7 @@ public static class StepExtension
         var obj = new ExecutionStep();
 
         obj.ExecutionId = executionId;
-        obj.ExecutionStepStatus = ExecutionStepStatus.None;
+        obj.ExecutionStepStatus = ExecutionStepStatus.Undefined;
         obj.PrintId = null;
         obj.StepId = step.Id;
         obj.Id = 0;
