@@ -20,9 +20,10 @@ public class AddEdiProject : Form, IFormActionsEditable<Projects, Projects>, IMe
 {
     private static readonly string basePath = AppPaths.UserDataDir;
     /// <summary>
-    /// The trailing backslash lets file names be appended directly, both here and in baseSQLite.
+    /// The trailing separator lets file names be appended directly, both here and in baseSQLite.
+    /// It is the platform's own, since SQLite opens the connection string's path as it stands.
     /// </summary>
-    private static readonly string dataBasePath = AppPaths.DatabaseDir + "\\";
+    private static readonly string dataBasePath = AppPaths.DatabaseDir + Path.DirectorySeparatorChar;
     private static readonly string baseSQLite = $"data source={dataBasePath}";
     private Projects? vwProject;
     private readonly string? modeExecution;

@@ -106,6 +106,15 @@ namespace AlmeRia.App
             LoadProjects();
         }
 
+        /// <summary>
+        /// The licence manager outlives this window, so its event is left when the window closes.
+        /// </summary>
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            _licenseManager.LicenseChanged -= LicenseManager_LicenseChanged;
+            base.OnFormClosed(e);
+        }
+
         private void btnClose_Click(object sender, EventArgs e)
         {
             Close();

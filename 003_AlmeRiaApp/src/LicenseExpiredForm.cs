@@ -182,7 +182,6 @@ public class LicenseExpiredForm : Form
 
             DialogResult = DialogResult.OK;
             this.Close();
-            Dispose();
 
             // Method 1: Check for an already open LicenseScreen
             var existingLicenseScreen = Application.OpenForms.OfType<LicenseScreen>().FirstOrDefault();
@@ -300,8 +299,9 @@ public class LicenseExpiredForm : Form
 
     private void LicenseExpired_FormClosing(object sender, FormClosingEventArgs e)
     {
-        // Previne que o usuário feche o formulário a menos que tenha clicado em algum botão
-        if (e.CloseReason == CloseReason.UserClosing && !_proceedWithhRequest && btnClose.Text != "Cancelar")
+        // Previne que o usuário feche o formulário a menos que tenha clicado em algum botão; os
+        // botões que fecham a janela definem DialogResult como OK antes de fechá-la
+        if (e.CloseReason == CloseReason.UserClosing && !_proceedWithhRequest && btnClose.Text != "Cancelar" && DialogResult != DialogResult.OK)
         {
             e.Cancel = true;
         }

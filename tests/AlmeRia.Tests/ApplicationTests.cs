@@ -77,6 +77,11 @@ public class ApplicationTests
             _application.UpdateExecutionStep(executionStep);
         }
 
+        var stepless = _application.AddScenario(new Scenario { FeatureId = _scenario.FeatureId, Name = "Sem passos" });
+        var date = new DateTime(2026, 2, 1);
+        var empty = _application.GetExecutions(_application.AddExecution(new Execution { ScenarioId = stepless.Id, ExecutionDate = date }).ScenarioId).Single();
+        Assert.Equal((date, ExecutionStepStatus.Undefined), (empty.ExecutionDate, empty.ExecutionStatus));
+
         var result = _application.GetExecutions(_scenario.Id).Single(e => e.Id == run.Id);
         Assert.Equal(end, result.ExecutionDate);
         Assert.Equal(ExecutionStepStatus.Fail, result.ExecutionStatus);

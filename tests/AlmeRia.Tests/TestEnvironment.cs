@@ -1,4 +1,6 @@
 using AlmeRia.Data.Application;
+using AlmeRia.Data.Hardware.Services;
+using Microsoft.Win32;
 using AlmeRia.Data.Infrastructure.Configuration;
 using AlmeRia.Data.Infrastructure.DataAccess;
 using AlmeRia.Data.Models;
@@ -11,23 +13,57 @@ using Xunit;
 namespace AlmeRia.Tests;
 
 /// <summary>
-/// Points the per-user folders and Mono's LocalMachine registry at a temporary folder, so that the
-/// tests leave the machine's own trial, licence and settings as they found them. Call it before any
-/// class of the program is touched.
+/// Points the per-user folders and Mono's LocalMachine registry at a temporary folder, and sets the
+/// machine's own trial file aside until the tests end, so that the tests leave the machine's trial,
+/// licence and settings as they found them. Call Isolate before any class of the program is touched.
 /// </summary>
 public static class TestEnvironment
 {
     public static readonly string Root = Path.Combine(Path.GetTempPath(), "almeria-tests-" + Guid.NewGuid().ToString("N"));
+
+    /// <summary>
+    /// The trial file of this machine's id, which the program's own scenario count reads and writes;
+    /// the tests set it aside and put it back.
+    /// </summary>
+    private static readonly string MachineUsageFolder;
+    private static readonly string MachineUsageSetAside;
 
     static TestEnvironment()
     {
         Directory.CreateDirectory(Root);
         Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Root, "registry"));
         Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Root, "data"));
+        MachineUsageFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "AlmeRia", MachineInfo.GetMachineId());
+        MachineUsageSetAside = MachineUsageFolder + ".tests";
     }
 
     public static void Isolate()
     {
+    }
+
+    /// <summary>
+    /// A fresh trial: the (redirected) registry's keys of the program are removed, through Mono's
+    /// API since it keeps them in memory, and this machine's trial file is set aside.
+    /// </summary>
+    public static void ResetTrial()
+    {
+        using (var hive = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64))
+            hive.DeleteSubKeyTree("Software", false);
+        if (Directory.Exists(MachineUsageFolder) && !Directory.Exists(MachineUsageSetAside))
+            Directory.Move(MachineUsageFolder, MachineUsageSetAside);
+        else if (Directory.Exists(MachineUsageFolder))
+            Directory.Delete(MachineUsageFolder, true);
+    }
+
+    /// <summary>
+    /// Puts this machine's trial file back as it was before ResetTrial.
+    /// </summary>
+    public static void RestoreTrial()
+    {
+        if (Directory.Exists(MachineUsageFolder))
+            Directory.Delete(MachineUsageFolder, true);
+        if (Directory.Exists(MachineUsageSetAside))
+            Directory.Move(MachineUsageSetAside, MachineUsageFolder);
     }
 
     /// <summary>

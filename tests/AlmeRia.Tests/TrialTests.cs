@@ -22,7 +22,7 @@ public class TrialTests : IDisposable
 
     public TrialTests()
     {
-        TestEnvironment.Isolate();
+        TestEnvironment.ResetTrial();
         _fileStore = new TrialUsageFileStore();
         _store = new TrialUsageRegistryStore(_fileStore);
     }
@@ -32,8 +32,7 @@ public class TrialTests : IDisposable
         var folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "AlmeRia", _machineId);
         if (Directory.Exists(folder))
             Directory.Delete(folder, true);
-        // The consumed-trial flag is global to the (redirected) registry: reset it for the next test.
-        Directory.Delete(Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH"), true);
+        TestEnvironment.RestoreTrial();
     }
 
     [Fact]

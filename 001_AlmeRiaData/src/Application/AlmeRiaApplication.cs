@@ -535,12 +535,12 @@ namespace AlmeRia.Data.Application
                         // ExecutionDate is replaced by the latest EndTime among the run's steps.
                         // For example, steps ending at 10:00 and 10:05 give 10:05. ExecutionStatus
                         // is the highest ExecutionStepStatus value, so the enum's order decides
-                        // which status counts as worst.
-                        ExecutionDate = completeE.Max(e => e.EndTime),
+                        // which status counts as worst. A run with no steps keeps its own date.
+                        ExecutionDate = completeE.Max(e => e?.EndTime ?? completeE.Key.ExecutionDate),
                         Id = completeE.Key.Id,
                         ScenarioId = completeE.Key.ScenarioId,
                         IsCurrentExecution = completeE.Key.IsCurrentExecution,
-                        ExecutionStatus = completeE.Max(e => e.ExecutionStepStatus)
+                        ExecutionStatus = completeE.Max(e => e?.ExecutionStepStatus ?? ExecutionStepStatus.Undefined)
                     }
                   )
                   .ToList();

@@ -12,6 +12,7 @@ using AlmeRia.Data.Models;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
+using Microsoft.Extensions.Logging;
 
 namespace AlmeRia.App.Modules
 {
@@ -29,6 +30,7 @@ namespace AlmeRia.App.Modules
                     configuration.Sources.Clear();
                     configuration.AddJsonFile(AppPaths.AppSettingsPath, optional: false, reloadOnChange: false);
                 })
+                .ConfigureLogging(logging => logging.AddFilter("Microsoft.EntityFrameworkCore", LogLevel.Warning))
                 .ConfigureServices((context, services) =>
                 {
                     services.Configure<AppSettings>(context.Configuration.GetSection("AppSettings"));
