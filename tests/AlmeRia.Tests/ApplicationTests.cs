@@ -88,7 +88,7 @@ public class ApplicationTests
 
         // Removing the failed step removes its rows in both runs, so it no longer counts.
         _application.DeleteExecutionStepByStep(b.Id);
-        Assert.Empty(_application.GetExecutionSteps(other.Id).Where(s => s.StepId == b.Id));
+        Assert.DoesNotContain(_application.GetExecutionSteps(other.Id), s => s.StepId == b.Id);
         Assert.Equal(ExecutionStepStatus.Passed, _application.GetExecutions(_scenario.Id).Single(e => e.Id == run.Id).ExecutionStatus);
     }
 

@@ -14,8 +14,8 @@ namespace AlmeRia.Tests;
 
 /// <summary>
 /// Points the per-user folders and Mono's LocalMachine registry at a temporary folder, and sets the
-/// machine's own trial file aside until the tests end, so that the tests leave the machine's trial,
-/// licence and settings as they found them. Call Isolate before any class of the program is touched.
+/// machine's own trial file aside while a test runs, so that the tests leave the machine's trial,
+/// licence and settings as they found them. Its first use must come before any class of the program.
 /// </summary>
 public static class TestEnvironment
 {
@@ -35,10 +35,6 @@ public static class TestEnvironment
         Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Root, "data"));
         MachineUsageFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "AlmeRia", MachineInfo.GetMachineId());
         MachineUsageSetAside = MachineUsageFolder + ".tests";
-    }
-
-    public static void Isolate()
-    {
     }
 
     /// <summary>
@@ -67,12 +63,11 @@ public static class TestEnvironment
     }
 
     /// <summary>
-    /// A copy of the shipped template database, reached the way the program reaches it: through the
-    /// selected project's SQLite connection string.
+    /// A copy of the shipped template database as the selected project's SQLite database, with the
+    /// settings the program keeps in AppSettingsInfo.
     /// </summary>
-    public static DataBaseAccess NewDatabase()
+    public static Projects NewProject()
     {
-        Isolate();
         var file = Path.Combine(Root, Guid.NewGuid().ToString("N") + ".sqlite");
         File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DataBase", "almeria-database.sqlite"), file);
 
@@ -91,8 +86,23 @@ public static class TestEnvironment
             }
         };
         AppSettingsInfo.ProjectSelected = project;
-        var configuration = new AlmeRiaConfiguration { AppSettings = new AppSettings { Projects = new List<Projects> { project } } };
-        return new DataBaseAccess(new DbContextOptions<DataBaseAccess>(), configuration);
+        AppSettingsInfo.AppSettings = new AppSettings
+        {
+            Projects = new List<Projects> { project },
+            ScreenshotPath = Path.Combine(Root, "Screenshots"),
+            ReportsPath = Path.Combine(Root, "Relatorios")
+        };
+        return project;
+    }
+
+    /// <summary>
+    /// The data access of the selected project, reached the way the program reaches it: through the
+    /// project's SQLite connection string.
+    /// </summary>
+    public static DataBaseAccess NewDatabase()
+    {
+        NewProject();
+        return new DataBaseAccess(new DbContextOptions<DataBaseAccess>(), new AlmeRiaConfiguration { AppSettings = AppSettingsInfo.AppSettings });
     }
 
     public static AlmeRiaApplication NewApplication() =>
