@@ -531,7 +531,7 @@ namespace AlmeRia.App
             {
                 ExecutionStep executionStep = getCurrentExecutionStep();
                 ExecutionStepDetails currentStep = _scenarioCommand.GetExecutionStepDetailsByExecutionStep(executionStep.Id);
-                var enviroment = new ExecutionObs(currentStep.Description);
+                using var enviroment = new ExecutionObs(currentStep.Description);
 
                 // The window is hidden while the modal note dialog is open, so the always-on-top
                 // form does not cover it.

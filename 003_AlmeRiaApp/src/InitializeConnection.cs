@@ -146,21 +146,21 @@ namespace AlmeRia.App
 
         private void AddProject()
         {
-            new AddEdiProject(hashDatabaseAvailable.GetValueOrDefault("formModeAdd"), 0);
+            new AddEdiProject(hashDatabaseAvailable.GetValueOrDefault("formModeAdd"), 0).Dispose();
             LoadProjects();
         }
 
         private void EditProject()
         {
             int indexList = cBoxProjects.SelectedIndex;
-            new AddEdiProject(hashDatabaseAvailable.GetValueOrDefault("formModeEdit"), indexList);
+            new AddEdiProject(hashDatabaseAvailable.GetValueOrDefault("formModeEdit"), indexList).Dispose();
             LoadProjects();
         }
 
         private void ExcludeProject()
         {
             int indexList = cBoxProjects.SelectedIndex;
-            new AddEdiProject(hashDatabaseAvailable.GetValueOrDefault("formModeExclude"), indexList);
+            new AddEdiProject(hashDatabaseAvailable.GetValueOrDefault("formModeExclude"), indexList).Dispose();
             LoadProjects();
         }
 

@@ -302,7 +302,7 @@ public partial class JIRAImportScenario : Form
                 {
                     if (ex.Data["ScenarioContentDownload"].ToString() == "Unauthorized")
                     {
-                        AddEditIntegrations addEditIntegrations = new AddEditIntegrations();
+                        using AddEditIntegrations addEditIntegrations = new AddEditIntegrations();
                         addEditIntegrations.Add(false);
                         ImportScenariosSelected();
                     }
@@ -510,9 +510,8 @@ public partial class JIRAImportScenario : Form
                 _repositoryCommand.DeleteEntity(featureNodeName);
 
                 var entitiesFeature = _repositoryCommand.AddNewEntity(RepositoryEntityTypes.Feature, existentFeatureToCompare.Name.Trim(), entitiesFeatureNodeName);
-                // In this branch featureNodeName still holds the deleted node's name, so a later
-                // failure deletes a node that no longer exists and leaves the new feature in
-                // place.
+                // featureNodeName now names the new feature, so a later failure deletes it.
+                featureNodeName = entitiesFeature.UniqueName;
                 entitiesScenario = _repositoryCommand.AddNewEntity(RepositoryEntityTypes.Scenario, scenarios[1].Trim(), entitiesFeature.UniqueName);
             }
             else

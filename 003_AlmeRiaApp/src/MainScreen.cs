@@ -152,10 +152,9 @@ namespace AlmeRia.App
             treeRepository.Nodes.Clear();
             foreach (var entity in _repositoryCommand.InitializeRepository())
             {
-                var node = CreateNode(entity);
-                treeRepository.Nodes.Add(node);
-                node.Expand();
+                treeRepository.Nodes.Add(CreateNode(entity));
             }
+            treeRepository.ExpandAll();
             treeRepository.EndUpdate();
             btnInitializeRepository.Visible = treeRepository.Nodes.Count == 0;
             ShowEntity(treeRepository.SelectedNode);
@@ -193,7 +192,13 @@ namespace AlmeRia.App
             if (e.Button != MouseButtons.Right)
                 return;
             treeRepository.SelectedNode = e.Node;
-            Run(() => BuildNodeMenu(e.Node).Show(treeRepository, e.Location));
+            Run(() =>
+            {
+                var menu = BuildNodeMenu(e.Node);
+                // Disposed once its item has run; Mono's finalizer of an undisposed menu fails.
+                menu.Closed += (s, args) => BeginInvoke(new Action(menu.Dispose));
+                menu.Show(treeRepository, e.Location);
+            });
         }
 
         /// <summary>
@@ -385,6 +390,8 @@ namespace AlmeRia.App
         #region Steps
         private void LoadSteps()
         {
+            var loading = _loading;
+            _loading = true;
             _keyWords = _scenarioCommand.GetKeyWords();
             colKeyword.Items.Clear();
             colKeyword.Items.AddRange(_keyWords.Select(keyWord => (object)keyWord.Description).ToArray());
@@ -394,6 +401,7 @@ namespace AlmeRia.App
                 var index = gridSteps.Rows.Add(_keyWords.FirstOrDefault(keyWord => keyWord.Id == step.KeyWordId)?.Description, step.Description);
                 gridSteps.Rows[index].Tag = step;
             }
+            _loading = loading;
         }
 
         private void gridSteps_CellValueChanged(object sender, DataGridViewCellEventArgs e)
@@ -484,6 +492,12 @@ namespace AlmeRia.App
             if (e.ColumnIndex == colStatus.Index && e.Value is ExecutionStepStatus status)
             {
                 e.Value = StatusTexts[status];
+                e.FormattingApplied = true;
+            }
+            else if (e.ColumnIndex == colExecutionDate.Index && e.Value is DateTime date && date == default)
+            {
+                // A run whose steps were not executed yet has no end time.
+                e.Value = "";
                 e.FormattingApplied = true;
             }
         }
