@@ -439,7 +439,7 @@ namespace AlmeRia.App
             {
                 // After the selected step, or at the end when none is selected.
                 var order = (gridSteps.CurrentRow?.Tag as Step)?.Order ?? gridSteps.Rows.Count;
-                _scenarioCommand.AddStepAndUpdateExecutions("scenario_" + _selectedScenario!.Id, order);
+                _scenarioCommand.AddStepAndUpdateExecutions(_shownNode!.Name, order);
                 LoadSteps();
                 LoadExecutions();
                 if (order < gridSteps.Rows.Count)
