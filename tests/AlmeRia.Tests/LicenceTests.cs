@@ -1,6 +1,7 @@
 using System.Net.Http;
 using AlmeRia.Data.Application;
 using AlmeRia.Data.Hardware.Services;
+using AlmeRia.Data.Infrastructure.Configuration;
 using AlmeRia.Data.Infrastructure.Licensing;
 using AlmeRia.Data.Licensing.Interfaces;
 using AlmeRia.Data.Licensing.Services;
@@ -82,6 +83,8 @@ public class LicenceTests : IClassFixture<StandInFixture>, IDisposable
 
         Assert.StartsWith(_settings.Endpoints.BaseUrl.Replace("/license", "/payment/"), link);
         Assert.Contains(request.PurchaseId, PendingPurchaseStore.Load());
+        // Kept beside the settings, so that no second per-user folder takes later settings saves.
+        Assert.Equal(new[] { "almeria" }, Directory.GetDirectories(Path.GetDirectoryName(AppPaths.UserDataDir)).Select(Path.GetFileName));
         _manager.DequeuePurchasePolling(request.PurchaseId);
     }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
 using System.IO;
+using AlmeRia.Data.Infrastructure.Configuration;
 
 namespace AlmeRia.Data.Licensing.Services
 {
@@ -13,8 +14,7 @@ namespace AlmeRia.Data.Licensing.Services
     public static class PendingPurchaseStore
     {
         private static readonly string _filePath = Path.Combine(
-                Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData),
-                "AlmeRia",
+                AppPaths.UserDataDir,
                 "pending_purchases.json");
 
         /// <summary>
