@@ -267,6 +267,8 @@ namespace AlmeRia.App
         {
             if (MessageBox.Show($"Deseja excluir \"{node.Text}\" e tudo o que estiver dentro?", "Aviso", MessageBoxButtons.YesNo, MessageBoxIcon.Warning) != DialogResult.Yes)
                 return;
+            // Removing the node moves the selection; nothing must be saved to the deleted entity then.
+            _shownNode = null;
             _repositoryCommand.DeleteEntity(node.Name);
             node.Remove();
             btnInitializeRepository.Visible = treeRepository.Nodes.Count == 0;
