@@ -157,7 +157,8 @@ namespace AlmeRia.App
             treeRepository.ExpandAll();
             treeRepository.EndUpdate();
             btnInitializeRepository.Visible = treeRepository.Nodes.Count == 0;
-            ShowEntity(treeRepository.SelectedNode);
+            // The rebuilt tree has nothing selected; Mono's SelectedNode still names a removed node.
+            ShowEntity(null);
         }
 
         public void InitializeRepositoryButton()
