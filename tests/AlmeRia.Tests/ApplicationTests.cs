@@ -100,7 +100,7 @@ public class ApplicationTests
         var c = AddStep(3, 4, "vê a tela inicial");
         var run = _application.AddExecution(new Execution { ScenarioId = _scenario.Id, IsCurrentExecution = true, ExecutionDate = DateTime.Now });
         var value = _application.GetExecutionVariablesByExecution(run.Id).Single();
-        value.Value = "maria";
+        value.Value = "maria Andrade";
         _application.UpdateExecutionVariable(value);
         var print = _application.AddPrint(new Print { Base64 = "AAAA", GeneratedAt = DateTime.Now });
         var statuses = new[] { (a, ExecutionStepStatus.Passed), (b, ExecutionStepStatus.Fail), (c, ExecutionStepStatus.NotExecuted) };
@@ -121,7 +121,7 @@ public class ApplicationTests
 
         Assert.Equal(Path.Combine(destination, "index.html"), report);
         var html = File.ReadAllText(report);
-        foreach (var text in new[] { "Login", "Acesso ao sistema", "Cenário", "Dado", "Quando", "Então", "maria", "Observação: botão desabilitado", "pass", "fail", "skip", "data:image/jpeg;base64,AAAA" })
+        foreach (var text in new[] { "Login", "Acesso ao sistema", "Cenário", "Dado", "Quando", "Então", "maria Andrade", "Observação: botão desabilitado", "pass", "fail", "skip", "data:image/jpeg;base64,AAAA" })
             Assert.Contains(text, html);
         Assert.DoesNotContain("Given", html);
     }

@@ -651,7 +651,7 @@ namespace AlmeRia.Data.Application
             }
             catch (Exception e)
             {
-                _logger.LogError(e.Message, e);
+                _logger.LogError(e, e.Message);
                 throw e;
             }
         }

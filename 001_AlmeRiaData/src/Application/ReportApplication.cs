@@ -41,6 +41,10 @@ namespace AlmeRia.Data.Application
 
             foreach (var id in features)
             {
+                // Each feature's span starts again from the same values, so it covers only its own
+                // executions.
+                globalStartTime = DateTime.Now;
+                globalEndTime = DateTime.Now.AddYears(-10);
                 var feature = _applicationCommand.GetFeature(id);
                 var scenarios = _applicationCommand.GetScenarios(id);
 
@@ -142,8 +146,7 @@ namespace AlmeRia.Data.Application
                     }
                 }
 
-                // These are running totals over all features so far, so each feature shows the
-                // span from the earliest start to the latest end seen up to that point.
+                // The span from the earliest start to the latest end of this feature's executions.
                 featureReport.Model.StartTime = globalStartTime;
 
                 featureReport.Model.EndTime = globalEndTime;
@@ -151,14 +154,15 @@ namespace AlmeRia.Data.Application
             extent.Flush();
 
             // The text replacement runs after Flush because it edits the written HTML. It matches
-            // anywhere in the file, so words such as "Command" or "Standard" also change.
+            // only a keyword that is the whole text of an element, so words such as "Command" or
+            // "Standard" and the user's step text stay as they are.
             string htmlReport = File.ReadAllText(reportFile);
             htmlReport = htmlReport
-             .Replace("Given", "Dado")
-             .Replace("When", "Quando")
-             .Replace("Then", "Então")
-             .Replace("And", "E")
-             .Replace("Scenario", "Cenário");
+             .Replace(">Given</", ">Dado</")
+             .Replace(">When</", ">Quando</")
+             .Replace(">Then</", ">Então</")
+             .Replace(">And</", ">E</")
+             .Replace(">Scenario</", ">Cenário</");
             File.WriteAllText(reportFile, htmlReport);
 
             return reportFile;

@@ -18,7 +18,7 @@ public static class AppSettingsInfo
         {
             if(prop.Name == toSearch)
             {
-                toRetorn = prop.GetValue(AppSettings).ToString();
+                toRetorn = prop.GetValue(AppSettings)?.ToString() ?? "";
                 break;
             }
         }

@@ -102,7 +102,7 @@ public class DataBaseAccess : DbContext, IDataBaseAccess
     {
         // The whole file goes to the server as one command batch; a script split with GO
         // separators is not split here.
-        var script = file.OpenText().ReadToEnd();
+        var script = File.ReadAllText(file.FullName);
         using var sqlConn = new Microsoft.Data.SqlClient.SqlConnection(connStr);
         sqlConn.Open();
 
