@@ -26,6 +26,10 @@ public class AddEdiProject : Form, IFormActionsEditable<Projects, Projects>, IMe
     private static readonly string dataBasePath = AppPaths.DatabaseDir + Path.DirectorySeparatorChar;
     private static readonly string baseSQLite = $"data source={dataBasePath}";
     private Projects? vwProject;
+    /// <summary>
+    /// The SQLite file that an edit leaves behind, deleted by Edit once the settings are saved.
+    /// </summary>
+    private string? oldFileToDelete;
     private readonly string? modeExecution;
     public AddEdiProject(string mode, int index = 0)
     {
@@ -89,10 +93,6 @@ public class AddEdiProject : Form, IFormActionsEditable<Projects, Projects>, IMe
 
             // Assign to "TestConnection" method
             strConnection = project.Connections.Homolog.SQLite.ConnectionString;
-            // The template file is copied before the duplicate-name check, the connection test and
-            // the save. If any of those later steps fails, the cleanup at the end of Add deletes
-            // the file that was copied here.
-            successAction = CopyFileDatabase(project.NameProject, false);
         }
 
         // Check if the name already exists
@@ -117,6 +117,16 @@ public class AddEdiProject : Form, IFormActionsEditable<Projects, Projects>, IMe
             }
         }
 
+        // The template file is copied only once the name is known to be free, so the file of an
+        // existing project is never overwritten. If the connection test or the save fails, the
+        // cleanup at the end of Add deletes the file that was copied here.
+        bool copiedFile = false;
+        if (successAction && databaseSelected == InitializeConnection.hashDatabaseAvailable.GetValueOrDefault("nameSQLite"))
+        {
+            copiedFile = true;
+            successAction = CopyFileDatabase(project.NameProject, false);
+        }
+
         // Test connection
         if (successAction)
         {
@@ -126,6 +136,7 @@ public class AddEdiProject : Form, IFormActionsEditable<Projects, Projects>, IMe
         }
 
         // Add a new record
+        List<Projects> previousProjects = new(AppSettingsInfo.AppSettings.Projects);
         if (successAction)
         {
             // Configuring IndexProject
@@ -147,6 +158,11 @@ public class AddEdiProject : Form, IFormActionsEditable<Projects, Projects>, IMe
         if (successAction)
         {
             successAction = WriteToFileAppSettings(AppSettingsInfo.AppSettings);
+            // A failed save puts the list back as it was, so no later save keeps the project.
+            if (!successAction)
+            {
+                AppSettingsInfo.AppSettings.Projects = previousProjects;
+            }
         }
 
         // Action after save
@@ -157,10 +173,10 @@ public class AddEdiProject : Form, IFormActionsEditable<Projects, Projects>, IMe
         }
 
         // Remove the file of database after fail to save
-        if (!successAction && databaseSelected == InitializeConnection.hashDatabaseAvailable.GetValueOrDefault("nameSQLite"))
+        if (!successAction && copiedFile)
         {
-            // This runs on every failure path while SQLite is selected, including a failed copy.
-            // It deletes <DatabaseDir>\<name><extension>.
+            // This runs on every failure path after the copy, including a failed copy. It deletes
+            // <DatabaseDir>\<name><extension>.
             DeleteExistentFileOrAndCreateNew(project.NameProject);
         }
     }
@@ -254,8 +270,9 @@ public class AddEdiProject : Form, IFormActionsEditable<Projects, Projects>, IMe
         // Rename Database
         if (successAction)
         {
-            // The file is renamed or deleted before the connection test and the save. If either of
-            // those fails afterwards, the file change has already happened.
+            // The file is copied to its new name before the connection test and the save; the old
+            // file is deleted only once the settings are saved, so a failure keeps it.
+            oldFileToDelete = null;
             successAction = CopyFileDatabase(project.NameProject, true);
         }
 
@@ -277,6 +294,17 @@ public class AddEdiProject : Form, IFormActionsEditable<Projects, Projects>, IMe
         if (successAction)
         {
             successAction = WriteToFileAppSettings(AppSettingsInfo.AppSettings);
+            // A failed save puts the old entry back, so no later save keeps the change.
+            if (!successAction)
+            {
+                AppSettingsInfo.AppSettings.Projects[index] = vwProject;
+            }
+        }
+
+        // The old SQLite file that the edit renamed or gave up goes once the settings no longer name it.
+        if (successAction && oldFileToDelete != null)
+        {
+            File.Delete(oldFileToDelete);
         }
 
         // Action after save
@@ -294,13 +322,8 @@ public class AddEdiProject : Form, IFormActionsEditable<Projects, Projects>, IMe
         DialogResult msgResult = MessageBox.Show("Deseja excluir este projeto?", "Aviso", MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
         if (msgResult == DialogResult.Yes)
         {
-            // Delete database file
-            if (!String.IsNullOrEmpty(AppSettingsInfo.AppSettings.Projects[index].Connections.Homolog.SQLite.DatabaseName))
-            {
-                // Only projects with a SQLite DatabaseName own a file to delete. SQL Server
-                // projects skip straight to removing the record.
-                successAction = DeleteExistentFileOrAndCreateNew(AppSettingsInfo.AppSettings.Projects[index].NameProject);
-            }
+            Projects excludedProject = AppSettingsInfo.AppSettings.Projects[index];
+            List<Projects> previousProjects = new(AppSettingsInfo.AppSettings.Projects);
 
             // Delete Record
             if (successAction)
@@ -339,10 +362,26 @@ public class AddEdiProject : Form, IFormActionsEditable<Projects, Projects>, IMe
                     }
                 }
 
-                // Save data to file JSON
-                WriteToFileAppSettings(AppSettingsInfo.AppSettings);
+                // Save data to file JSON; a failed save puts the list and its positions back.
+                successAction = WriteToFileAppSettings(AppSettingsInfo.AppSettings);
+                if (!successAction)
+                {
+                    AppSettingsInfo.AppSettings.Projects = previousProjects;
+                    previousProjects.ForEach(p => p.IndexProject = previousProjects.IndexOf(p));
+                }
+            }
 
-                // Show message
+            // Delete database file, once the saved settings no longer list the project
+            if (successAction && !String.IsNullOrEmpty(excludedProject.Connections.Homolog.SQLite.DatabaseName))
+            {
+                // Only projects with a SQLite DatabaseName own a file to delete. SQL Server
+                // projects have nothing more to remove.
+                successAction = DeleteExistentFileOrAndCreateNew(excludedProject.NameProject);
+            }
+
+            // Show message
+            if (successAction)
+            {
                 ShowMessage("Excluído com sucesso!");
             }
         }
@@ -669,9 +708,10 @@ public class AddEdiProject : Form, IFormActionsEditable<Projects, Projects>, IMe
             this.WriteFile(objectGetSettings);
             success = true;
         }
-        catch (Exception)
+        catch (Exception ex)
         {
             success = false;
+            ShowMessageException(ex.Message, ex);
         }
 
         return success;
@@ -704,10 +744,10 @@ public class AddEdiProject : Form, IFormActionsEditable<Projects, Projects>, IMe
 
         foreach (FileInfo f in getFilesDb)
         {
-            // The result is the first file whose lowercased name contains the extension, in the
-            // order the directory enumeration returns them. An empty string is returned when none
-            // matches.
-            if (f.Name.ToLower().Contains(fileExtension))
+            // The result is the first file whose lowercased name contains the extension and the
+            // databaseDefault value, the template that Add also copies. An empty string is
+            // returned when none matches.
+            if (f.Name.ToLower().Contains(fileExtension) && f.Name.ToLower().Contains(InitializeConnection.hashDatabaseAvailable.GetValueOrDefault("databaseDefault")))
             {
                 result = f.Name;
                 break;
@@ -812,8 +852,8 @@ public class AddEdiProject : Form, IFormActionsEditable<Projects, Projects>, IMe
                 if (!exists)
                 {
                     // No file exists under the old name, for example when the project was SQL
-                    // Server before, so a fresh copy is made from the first SQLite file found in
-                    // the directory. When SQL Server is still selected, nothing is created.
+                    // Server before, so a fresh copy is made from the template file. When SQL
+                    // Server is still selected, nothing is created.
                     string defaultSQLiteFile = dataBasePath + GetFileBaseSQLite();
 
                     if (databaseSelected == InitializeConnection.hashDatabaseAvailable.GetValueOrDefault("nameSQLite"))
@@ -830,11 +870,11 @@ public class AddEdiProject : Form, IFormActionsEditable<Projects, Projects>, IMe
                         {
                             if (File.Exists(fixedFile))
                             {
-                                // Copy followed by delete acts as a rename. File.Copy without
-                                // overwrite throws if the new name already exists, and that
-                                // exception is caught below and turned into a false result.
+                                // Copy followed by the delete in Edit acts as a rename. File.Copy
+                                // without overwrite throws if the new name already exists, and
+                                // that exception is caught below and turned into a false result.
                                 File.Copy(fixedFile, destinyFile);
-                                File.Delete(fixedFile);
+                                oldFileToDelete = fixedFile;
                             }
                         }
                         // Only delete SQLite file and doesn't rename because SQLServer was choosen
@@ -842,7 +882,7 @@ public class AddEdiProject : Form, IFormActionsEditable<Projects, Projects>, IMe
                         {
                             // Switching the project to SQL Server removes its SQLite file instead
                             // of renaming it.
-                            File.Delete(fixedFile);
+                            oldFileToDelete = fixedFile;
                         }
                     }
                     else
@@ -851,7 +891,7 @@ public class AddEdiProject : Form, IFormActionsEditable<Projects, Projects>, IMe
                         {
                             // Same name but the backend changed to SQL Server, so the old file is
                             // deleted.
-                            File.Delete(fixedFile);
+                            oldFileToDelete = fixedFile;
                         }
                     }
                 }

@@ -149,9 +149,9 @@ namespace AlmeRia.App
 
                 var executionStep = getCurrentExecutionStep();
 
-                // Throws if the step's keyword is not in the list loaded at startup. The outer
-                // catch then leaves the remaining fields unset.
-                cmbKeywords.Text = _keyWords.Where(k => k.Id == currentStep.KeyWordId).FirstOrDefault().Description;
+                // A keyword missing from the list loaded at startup leaves the box empty, and the
+                // step's own description is still shown.
+                cmbKeywords.Text = _keyWords.Where(k => k.Id == currentStep.KeyWordId).FirstOrDefault()?.Description;
                 txtDescription.Text = currentStep.Description;
 
                 // Variables are filtered by execution, not by step, so every step of an execution
@@ -306,14 +306,17 @@ namespace AlmeRia.App
             try
             {
                 // The window is always on top, so it is hidden while the screenshot is taken to
-                // keep it out of the capture, then shown again.
+                // keep it out of the capture, then shown again, also when the capture fails.
                 Visible = false;
                 _scenarioCommand.TakeScreenShot(executionStep.Id, executionStep.ExecutionId);
-                Visible = true;
             }
             catch (Exception ex)
             {
                 ShowErrorMessage(ex.Message, ex);
+            }
+            finally
+            {
+                Visible = true;
             }
 
 
@@ -522,7 +525,7 @@ namespace AlmeRia.App
 
         public DialogResult ShowMessageQuestion(string message, string title)
         {
-            return MessageBox.Show(message, "Informação", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
+            return MessageBox.Show(message, title, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
         }
 
         private void btnObs_Click(object sender, EventArgs e)
@@ -534,38 +537,41 @@ namespace AlmeRia.App
                 using var enviroment = new ExecutionObs(currentStep.Description);
 
                 // The window is hidden while the modal note dialog is open, so the always-on-top
-                // form does not cover it.
+                // form does not cover it, and shown again whatever happens to the note.
                 this.Hide();
                 enviroment.ShowDialog();
 
                 // ExecutionStepId 0 means no detail is stored yet. A new non-empty note is added,
                 // an existing note with text is updated, and an existing note cleared to empty is
-                // removed. A new empty note does nothing.
+                // removed. A new empty note does nothing. A note of blanks counts as empty.
                 if (enviroment._isSaved)
                 {
                     currentStep.ExecutionStepId = currentStep.ExecutionStepId;
                     currentStep.Description = enviroment._Description.Trim();
 
-                    if (currentStep.ExecutionStepId == 0 && !string.IsNullOrEmpty(enviroment._Description))
+                    if (currentStep.ExecutionStepId == 0 && !string.IsNullOrEmpty(currentStep.Description))
                     {
                         currentStep.ExecutionStepId = executionStep.Id;
                         _scenarioCommand.AddExecutionStepDetails(currentStep);
                     }
-                    else if (currentStep.ExecutionStepId != 0 && !string.IsNullOrEmpty(enviroment._Description))
+                    else if (currentStep.ExecutionStepId != 0 && !string.IsNullOrEmpty(currentStep.Description))
                     {
                         _scenarioCommand.UpdateExecutionStepDetails(currentStep);
                     }
-                    else if (currentStep.ExecutionStepId != 0 && string.IsNullOrEmpty(enviroment._Description))
+                    else if (currentStep.ExecutionStepId != 0 && string.IsNullOrEmpty(currentStep.Description))
                     {
                         _scenarioCommand.RemoveStepDetailsByExecutionStep(currentStep);
                     }
 
                 }
-                this.Show();
             }
             catch (Exception ex)
             {
                 ShowErrorMessage(ex.Message, ex);
+            }
+            finally
+            {
+                this.Show();
             }
         }
     }

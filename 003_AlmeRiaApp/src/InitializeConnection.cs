@@ -152,14 +152,14 @@ namespace AlmeRia.App
 
         private void EditProject()
         {
-            int indexList = cBoxProjects.SelectedIndex;
+            int indexList = SelectedProjectIndex();
             new AddEdiProject(hashDatabaseAvailable.GetValueOrDefault("formModeEdit"), indexList).Dispose();
             LoadProjects();
         }
 
         private void ExcludeProject()
         {
-            int indexList = cBoxProjects.SelectedIndex;
+            int indexList = SelectedProjectIndex();
             new AddEdiProject(hashDatabaseAvailable.GetValueOrDefault("formModeExclude"), indexList).Dispose();
             LoadProjects();
         }
@@ -169,9 +169,10 @@ namespace AlmeRia.App
             Cursor = Cursors.WaitCursor;
             try
             {
-                int indexList = cBoxProjects.SelectedIndex;
+                int indexList = SelectedProjectIndex();
                 if (indexList < 0)
                 {
+                    Cursor = Cursors.Default;
                     MessageBox.Show("Selecione um projeto antes de conectar!");
                     return;
                 }
@@ -222,6 +223,16 @@ namespace AlmeRia.App
             return appSettings;
         }
 
+        /// <summary>
+        /// The position in AppSettings.Projects of the project chosen in the combo box, which lists
+        /// only the named projects; -1 when none is chosen.
+        /// </summary>
+        private int SelectedProjectIndex()
+        {
+            var namedProjects = AppSettingsInfo.AppSettings.Projects.Where(project => !string.IsNullOrEmpty(project.NameProject)).ToList();
+            return cBoxProjects.SelectedIndex < 0 ? -1 : AppSettingsInfo.AppSettings.Projects.IndexOf(namedProjects[cBoxProjects.SelectedIndex]);
+        }
+
         private void LoadProjects()
         {
             if (cBoxProjects.InvokeRequired)
@@ -231,9 +242,9 @@ namespace AlmeRia.App
             }
 
             cBoxProjects.Items.Clear();
-            string databaseName = "";
             foreach (var project in AppSettingsInfo.AppSettings.Projects)
             {
+                string databaseName = project.NameProject;
                 if (!string.IsNullOrEmpty(project.NameProject))
                 {
                     if (!string.IsNullOrEmpty(project.Connections.Homolog.SQLite.ConnectionString))
@@ -288,7 +299,7 @@ namespace AlmeRia.App
                 int contChar = contCharString;
                 foreach (var item in nameString1.ToLower())
                 {
-                    if (connectionString.ToLower()[contChar] == item)
+                    if (contChar < connectionString.Length && connectionString.ToLower()[contChar] == item)
                     {
                         stringChecarNomeSite += connectionString[contChar];
                         contChar++;
@@ -307,7 +318,7 @@ namespace AlmeRia.App
 
                 if (stringCompleta)
                 {
-                    while (connectionString[contChar].ToString().ToLower() != stopChar)
+                    while (contChar < connectionString.Length && connectionString[contChar].ToString().ToLower() != stopChar)
                     {
                         resultado += connectionString[contChar];
                         contChar++;

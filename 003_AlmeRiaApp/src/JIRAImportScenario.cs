@@ -90,7 +90,8 @@ public partial class JIRAImportScenario : Form
         string url = AppSettingsInfo.ProjectSelected.Connections.Homolog.Integrations.JIRA.ProjectLink;
 
         // Loops until a connection succeeds or the user declines a retry; an empty project list
-        // ends the loop with no prompt, because result stays None.
+        // ends the loop with no prompt, because result stays None. Without a connection the client
+        // is dropped, so the window opens empty.
         while (true)
         {
             bool isConnected = true;
@@ -118,6 +119,10 @@ public partial class JIRAImportScenario : Form
             {
                 continue;
             }
+            if (!isConnected)
+            {
+                jiraAtlassian = null;
+            }
             break;
         }
 
@@ -132,7 +137,8 @@ public partial class JIRAImportScenario : Form
             this.cBoxProjects.Items.Add(project.Name);
         }
         // Setting the index raises SelectedIndexChanged, which already loads the first page, so
-        // LoadForm loads scenarios a second time. This throws if the tracker returns no projects.
+        // LoadForm loads scenarios a second time. A tracker with no projects gives no client, so
+        // this is not reached then.
         this.cBoxProjects.SelectedIndex = 0;
     }
 
@@ -142,8 +148,8 @@ public partial class JIRAImportScenario : Form
         lstBoxScenarios.Items.Clear();
         JiraService jiraService = new JiraService();
 
-        // Uses the current startAt rather than zero, yet currentPage is reset to 1 below, so after
-        // paging and then switching projects the label and the offset no longer agree.
+        // Always loads the first page, which the page label then shows.
+        startAt = 0;
         var scenarios = jiraService.LoadJiraIssuesScenarios(this.jiraAtlassian, cBoxProjects.Text, startAt, maxItemsPage);
 
         currentPage = 1;
@@ -193,6 +199,7 @@ public partial class JIRAImportScenario : Form
             var selectedItens = lstBoxScenarios.SelectedItems;
             var result = DialogResult.None;
             existentFeature = new List<RepositoryEntity>();
+            featureNodeName = "";
 
             if (selectedItens.Count > 0)
             {
@@ -296,8 +303,7 @@ public partial class JIRAImportScenario : Form
             if (!importValidation.isSucess)
             {
                 // A download marked Unauthorized reopens the integration settings and then reruns
-                // the whole import recursively; any other download error ends here with no
-                // message.
+                // the whole import recursively; any other error is shown below.
                 if (ex.Data.Contains("ScenarioContentDownload"))
                 {
                     if (ex.Data["ScenarioContentDownload"].ToString() == "Unauthorized")
@@ -305,8 +311,8 @@ public partial class JIRAImportScenario : Form
                         using AddEditIntegrations addEditIntegrations = new AddEditIntegrations();
                         addEditIntegrations.Add(false);
                         ImportScenariosSelected();
+                        return;
                     }
-                    return;
                 }
 
                 MessageBox.Show("Houve um problema ao importar o(s) cenário(s): " + importValidation.message, "Mensagem", MessageBoxButtons.OK);
@@ -336,15 +342,16 @@ public partial class JIRAImportScenario : Form
             message = message.Substring(0, message.Length - 1);
         }
 
-        // Refreshes before the deletions, so the tree shows nodes that are about to be removed.
-        _mainScreen.InitializeRepositoryNodes();
         foreach (var item in _isPassedItens)
         {
-            if (item.IsSucess == false)
+            // A failure before any feature of this run was made has no node to delete.
+            if (item.IsSucess == false && !string.IsNullOrEmpty(item.NodeName))
             {
                 _repositoryCommand.DeleteEntity(item.NodeName);
             }
         }
+        // Refreshes after the deletions, so the tree shows only the nodes that remain.
+        _mainScreen.InitializeRepositoryNodes();
 
         if (!string.IsNullOrEmpty(message))
         {
@@ -471,9 +478,9 @@ public partial class JIRAImportScenario : Form
         RepositoryEntity? existentFeatureToCompare = null;
         if (existentFeature != null && existentFeature.Count > 0)
         {
-            // Matches by substring, so a feature named "Login" also matches "Login2"; the highest
-            // Id wins.
-            existentFeatureToCompare = existentFeature.Where(p => p.Name.Trim().Contains(scenarios[0].Trim())).OrderByDescending(p => p.Id).FirstOrDefault();
+            // Matches the same name or its "_Novo" copies, so "ALM-1" does not match "ALM-12";
+            // the highest Id wins.
+            existentFeatureToCompare = existentFeature.Where(p => p.Name.Trim() == scenarios[0].Trim() || p.Name.Trim().StartsWith(scenarios[0].Trim() + "_Novo")).OrderByDescending(p => p.Id).FirstOrDefault();
         }
 
         if (!replaceExistent)
@@ -535,9 +542,9 @@ public partial class JIRAImportScenario : Form
     {
         var scenarios = scenario.Split('|');
         RepositoryEntity? entityToCompare = null;
-        // Same substring-and-highest-Id rule as BuildTreeFeatureAndScenario, so both methods pick
-        // the same feature.
-        entityToCompare = entity.Children.Where(feature => feature.Name.Trim().Contains(scenarios[0].Trim())).OrderByDescending(p => p.Id).FirstOrDefault();
+        // Same name-and-highest-Id rule as BuildTreeFeatureAndScenario, so both methods pick the
+        // same feature.
+        entityToCompare = entity.Children.Where(feature => feature.Name.Trim() == scenarios[0].Trim() || feature.Name.Trim().StartsWith(scenarios[0].Trim() + "_Novo")).OrderByDescending(p => p.Id).FirstOrDefault();
         if (entityToCompare != null)
         {
             entityToCompare.Children = _repositoryCommand.GetChildren(entityToCompare.UniqueName)!;
@@ -614,12 +621,12 @@ public partial class JIRAImportScenario : Form
             bool replaced = false;
             if (line.Length > 5)
             {
-                // Plain keywords are recognised only after two tabs; Replace acts on every
-                // occurrence in the line, not only the leading one.
+                // Plain keywords are recognised only after two tabs, and only that occurrence is
+                // bracketed, so the same word inside the step text stays as it is.
                 if (line.Contains("\t\tDado"))
                 {
                     replaced = true;
-                    line = line.Replace("Dado", "[Dado]");
+                    line = line.Replace("\t\tDado", "\t\t[Dado]");
                 }
                 if (line.Contains("\t\tE "))
                 {
@@ -629,12 +636,12 @@ public partial class JIRAImportScenario : Form
                 if (line.Contains("\t\tQuando"))
                 {
                     replaced = true;
-                    line = line.Replace("Quando", "[Quando]");
+                    line = line.Replace("\t\tQuando", "\t\t[Quando]");
                 }
                 if (line.Contains("\t\tEntão"))
                 {
                     replaced = true;
-                    line = line.Replace("Então", "[Então]");
+                    line = line.Replace("\t\tEntão", "\t\t[Então]");
                 }
                 if (replaced)
                 {

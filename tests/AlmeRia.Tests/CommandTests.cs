@@ -1,5 +1,6 @@
 using AlmeRia.App.Commands;
 using AlmeRia.App.Exporter;
+using AlmeRia.App.Extensions;
 using AlmeRia.App.Models.Enums;
 using AlmeRia.App.Modules;
 using AlmeRia.Data.Application;
@@ -123,6 +124,7 @@ public class CommandTests : IDisposable
         var scenario = NewScenario();
         var scenarioId = _scenarios.GetScenario(scenario).Id;
         _scenarios.AddStepAndUpdateExecutions(scenario, 0);
+        _scenarios.AddExecution(new Execution { ScenarioId = scenarioId, IsCurrentExecution = true, ExecutionDate = DateTime.Now });
         var execution = _scenarios.AddExecution(new Execution { ScenarioId = scenarioId, IsCurrentExecution = true, ExecutionDate = DateTime.Now });
         var step = _scenarios.GetSteps(scenarioId).Single();
         step.Description = "o usuário <usuario>";
@@ -132,7 +134,29 @@ public class CommandTests : IDisposable
         _scenarios.UpdateExecutionVariable(execution, scenarioId, "usuario", "maria");
         _scenarios.UpdateExecutionVariable(execution, scenarioId, "usuario", "joana");
 
-        Assert.Equal("joana", Assert.Single(_scenarios.GetExecutionVariablesByExecution(execution)).Value);
+        var value = Assert.Single(_scenarios.GetExecutionVariablesByExecution(execution));
+        Assert.Equal("joana", value.Value);
+        // The value belongs to this execution's record of the step, not to the step itself.
+        Assert.Equal(_scenarios.GetExecutionSteps(execution).Single().Id, value.ExecutionStepId);
+    }
+
+    [Fact]
+    public void An_execution_row_leaves_a_blank_cell_for_a_variable_without_a_value()
+    {
+        var scenario = NewScenario();
+        var scenarioId = _scenarios.GetScenario(scenario).Id;
+        _scenarios.AddStepAndUpdateExecutions(scenario, 0);
+        var execution = _scenarios.AddExecution(new Execution { ScenarioId = scenarioId, IsCurrentExecution = true, ExecutionDate = DateTime.Now });
+        var step = _scenarios.GetSteps(scenarioId).Single();
+        step.Description = "o usuário <usuario> informa <senha>";
+        _scenarios.UpdateStep(step);
+        _scenarios.UpdateExecutionVariable(execution, scenarioId, "senha", "123");
+
+        var variables = _scenarios.GetVariables(scenarioId);
+        var columns = variables.Select(variable => variable.TransformInDataGridTextBox()).ToList();
+        var row = columns.TransformArrayVariableValues(_scenarios.GetExecution(execution), _scenarios.GetExecutionVariablesByExecution(execution), variables);
+
+        Assert.Equal(columns.Select(column => column.Name == "senha" ? "123" : ""), row.Skip(4));
     }
 
     [Fact]

@@ -1,3 +1,4 @@
+using AlmeRia.App.Extensions;
 using AlmeRia.App.Integrations.Jira;
 using AlmeRia.App.Integrations.Jira.Xray;
 using AlmeRia.Data.Infrastructure.Configuration;
@@ -33,6 +34,16 @@ public class IntegrationTests : IClassFixture<StandInFixture>
         Assert.Equal(new[] { "ALM-1 | Login com sucesso", "ALM-2 | Login com senha inválida", "ALM-3 | Cadastro de cliente" },
                      service.LoadJiraIssuesScenarios(jira, project, 0, 50));
         Assert.Equal(new[] { "ALM-3 | Cadastro de cliente" }, service.LoadJiraIssuesScenarios(jira, project, 2, 50));
+
+        // The link to the access-key site reads an entry the settings leave unset.
+        Assert.Equal("", AppSettingsInfo.GetInformationsAppSettingsFile("SiteAccessKeyJIRA"));
+    }
+
+    [Fact]
+    public void A_keyword_is_the_text_between_brackets_and_none_when_the_closing_one_comes_first()
+    {
+        Assert.Equal("Dado", "\t\t[Dado] que o usuário".GetBetween("[", "]"));
+        Assert.Equal("", "\t\tfim] e [início".GetBetween("[", "]"));
     }
 
     [Fact]

@@ -91,7 +91,7 @@ public class RepositoryCommand : IRepositoryCommand
         }
         catch (Exception e)
         {
-            _logger.LogError(e.Message, e);
+            _logger.LogError(e, e.Message);
             throw e;
         }
     }
@@ -127,7 +127,7 @@ public class RepositoryCommand : IRepositoryCommand
         }
         catch (Exception e)
         {
-            _logger.LogError(e.Message, e);
+            _logger.LogError(e, e.Message);
             throw e;
         }
     }
@@ -143,7 +143,7 @@ public class RepositoryCommand : IRepositoryCommand
         }
         catch (Exception e)
         {
-            _logger.LogError(e.Message, e);
+            _logger.LogError(e, e.Message);
             throw e;
         }
     }
@@ -157,7 +157,7 @@ public class RepositoryCommand : IRepositoryCommand
         }
         catch (Exception e)
         {
-            _logger.LogError(e.Message, e);
+            _logger.LogError(e, e.Message);
             throw e;
         }
     }
@@ -189,7 +189,7 @@ public class RepositoryCommand : IRepositoryCommand
         }
         catch (Exception e)
         {
-            _logger.LogError(e.Message, e);
+            _logger.LogError(e, e.Message);
             throw e;
         }
     }
@@ -287,7 +287,7 @@ public class RepositoryCommand : IRepositoryCommand
         }
         catch (Exception e)
         {
-            _logger.LogError(e.Message, e);
+            _logger.LogError(e, e.Message);
             throw e;
         }
     }
@@ -350,7 +350,7 @@ public class RepositoryCommand : IRepositoryCommand
         }
         catch (Exception e)
         {
-            _logger.LogError(e.Message, e);
+            _logger.LogError(e, e.Message);
             throw e;
         }
     }

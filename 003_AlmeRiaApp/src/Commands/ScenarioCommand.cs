@@ -36,7 +36,7 @@ namespace AlmeRia.App.Commands
             }
             catch (Exception e)
             {
-                _logger.LogError(e.Message, e);
+                _logger.LogError(e, e.Message);
                 throw e;
             }
 
@@ -57,7 +57,7 @@ namespace AlmeRia.App.Commands
             }
             catch (Exception e)
             {
-                _logger.LogError(e.Message, e);
+                _logger.LogError(e, e.Message);
                 throw e;
             }
         }
@@ -74,7 +74,7 @@ namespace AlmeRia.App.Commands
             }
             catch (Exception e)
             {
-                _logger.LogError(e.Message, e);
+                _logger.LogError(e, e.Message);
                 throw e;
             }
         }
@@ -91,7 +91,7 @@ namespace AlmeRia.App.Commands
             }
             catch (Exception e)
             {
-                _logger.LogError(e.Message, e);
+                _logger.LogError(e, e.Message);
                 throw e;
             }
         }
@@ -107,7 +107,7 @@ namespace AlmeRia.App.Commands
             }
             catch (Exception e)
             {
-                _logger.LogError(e.Message, e);
+                _logger.LogError(e, e.Message);
                 throw e;
             }
         }
@@ -120,7 +120,7 @@ namespace AlmeRia.App.Commands
             }
             catch (Exception e)
             {
-                _logger.LogError(e.Message, e);
+                _logger.LogError(e, e.Message);
                 throw e;
             }
         }
@@ -133,7 +133,7 @@ namespace AlmeRia.App.Commands
             }
             catch (Exception e)
             {
-                _logger.LogError(e.Message, e);
+                _logger.LogError(e, e.Message);
                 throw e;
             }
         }
@@ -146,7 +146,7 @@ namespace AlmeRia.App.Commands
             }
             catch (Exception e)
             {
-                _logger.LogError(e.Message, e);
+                _logger.LogError(e, e.Message);
                 throw e;
             }
         }
@@ -159,7 +159,7 @@ namespace AlmeRia.App.Commands
             }
             catch (Exception e)
             {
-                _logger.LogError(e.Message, e);
+                _logger.LogError(e, e.Message);
                 throw e;
             }
         }
@@ -172,7 +172,7 @@ namespace AlmeRia.App.Commands
             }
             catch (Exception e)
             {
-                _logger.LogError(e.Message, e);
+                _logger.LogError(e, e.Message);
                 throw e;
             }
         }
@@ -185,7 +185,7 @@ namespace AlmeRia.App.Commands
             }
             catch (Exception e)
             {
-                _logger.LogError(e.Message, e);
+                _logger.LogError(e, e.Message);
                 throw e;
             }
         }
@@ -198,7 +198,7 @@ namespace AlmeRia.App.Commands
             }
             catch (Exception e)
             {
-                _logger.LogError(e.Message, e);
+                _logger.LogError(e, e.Message);
                 throw e;
             }
         }
@@ -211,7 +211,7 @@ namespace AlmeRia.App.Commands
             }
             catch (Exception e)
             {
-                _logger.LogError(e.Message, e);
+                _logger.LogError(e, e.Message);
                 throw e;
             }
         }
@@ -224,7 +224,7 @@ namespace AlmeRia.App.Commands
             }
             catch (Exception e)
             {
-                _logger.LogError(e.Message, e);
+                _logger.LogError(e, e.Message);
                 throw e;
             }
         }
@@ -237,7 +237,7 @@ namespace AlmeRia.App.Commands
             }
             catch (Exception e)
             {
-                _logger.LogError(e.Message, e);
+                _logger.LogError(e, e.Message);
                 throw e;
             }
         }
@@ -250,7 +250,7 @@ namespace AlmeRia.App.Commands
             }
             catch (Exception e)
             {
-                _logger.LogError(e.Message, e);
+                _logger.LogError(e, e.Message);
                 throw e;
             }
         }
@@ -263,7 +263,7 @@ namespace AlmeRia.App.Commands
             }
             catch (Exception e)
             {
-                _logger.LogError(e.Message, e);
+                _logger.LogError(e, e.Message);
                 throw e;
             }
         }
@@ -292,7 +292,7 @@ namespace AlmeRia.App.Commands
             }
             catch (Exception e)
             {
-                _logger.LogError(e.Message, e);
+                _logger.LogError(e, e.Message);
                 throw e;
             }
         }
@@ -305,7 +305,7 @@ namespace AlmeRia.App.Commands
             }
             catch (Exception e)
             {
-                _logger.LogError(e.Message, e);
+                _logger.LogError(e, e.Message);
                 throw e;
             }
         }
@@ -342,7 +342,7 @@ namespace AlmeRia.App.Commands
             }
             catch (Exception e)
             {
-                _logger.LogError(e.Message, e);
+                _logger.LogError(e, e.Message);
                 throw e;
             }
         }
@@ -355,7 +355,7 @@ namespace AlmeRia.App.Commands
             }
             catch (Exception e)
             {
-                _logger.LogError(e.Message, e);
+                _logger.LogError(e, e.Message);
                 throw e;
             }
         }
@@ -369,7 +369,7 @@ namespace AlmeRia.App.Commands
             }
             catch (Exception e)
             {
-                _logger.LogError(e.Message, e);
+                _logger.LogError(e, e.Message);
                 throw e;
             }
         }
@@ -382,7 +382,7 @@ namespace AlmeRia.App.Commands
             }
             catch (Exception e)
             {
-                _logger.LogError(e.Message, e);
+                _logger.LogError(e, e.Message);
                 throw e;
             }
         }
@@ -395,7 +395,7 @@ namespace AlmeRia.App.Commands
             }
             catch (Exception e)
             {
-                _logger.LogError(e.Message, e);
+                _logger.LogError(e, e.Message);
                 throw e;
             }
         }
@@ -408,7 +408,7 @@ namespace AlmeRia.App.Commands
             }
             catch (Exception e)
             {
-                _logger.LogError(e.Message, e);
+                _logger.LogError(e, e.Message);
                 throw e;
             }
 
@@ -422,7 +422,7 @@ namespace AlmeRia.App.Commands
             }
             catch (Exception e)
             {
-                _logger.LogError(e.Message, e);
+                _logger.LogError(e, e.Message);
                 throw e;
             }
         }
@@ -439,7 +439,8 @@ namespace AlmeRia.App.Commands
                                 .Where(executionVariable => executionVariable.VariableId == variable?.Id)
                                 .FirstOrDefault();
                 // An existing execution value is overwritten; otherwise one is created, tied to
-                // the step that owns the variable. If neither exists, nothing is written.
+                // this execution's record of the step that owns the variable. If neither exists,
+                // nothing is written.
                 if (execVar != null)
                 {
                     execVar.Value = newValue;
@@ -448,12 +449,12 @@ namespace AlmeRia.App.Commands
                 else if (variable != null)
                 {
                     _applicationCommand.AddExecutionVariable(new ExecutionVariable()
-                    { ExecutionId = executionId, Value = newValue, VariableId = variable.Id, ExecutionStepId = variable.StepId });
+                    { ExecutionId = executionId, Value = newValue, VariableId = variable.Id, ExecutionStepId = _applicationCommand.GetExecutionStep(variable.StepId, executionId).Id });
                 }
             }
             catch (Exception e)
             {
-                _logger.LogError(e.Message, e);
+                _logger.LogError(e, e.Message);
                 throw e;
             }
         }
@@ -483,7 +484,7 @@ namespace AlmeRia.App.Commands
             }
             catch (Exception e)
             {
-                _logger.LogError(e.Message, e);
+                _logger.LogError(e, e.Message);
                 throw e;
             }
         }
@@ -507,7 +508,7 @@ namespace AlmeRia.App.Commands
             }
             catch (Exception e)
             {
-                _logger.LogError(e.Message, e);
+                _logger.LogError(e, e.Message);
                 throw e;
             }
         }
@@ -537,7 +538,7 @@ namespace AlmeRia.App.Commands
             }
             catch (Exception e)
             {
-                _logger.LogError(e.Message, e);
+                _logger.LogError(e, e.Message);
                 throw e;
             }
         }
@@ -556,12 +557,12 @@ namespace AlmeRia.App.Commands
         private string SavePrintToBase64()
         {
             var region = new System.Drawing.Rectangle(System.Windows.Forms.Screen.PrimaryScreen.Bounds.X, System.Windows.Forms.Screen.PrimaryScreen.Bounds.Y, System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width, System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height);
-            // The bitmap has the full bounds of the primary screen, but only the working area size
-            // is copied, so the strip the working area excludes stays blank.
-            System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(region.Width, region.Height, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
-            System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(bitmap);
-            g.CopyFromScreen(region.Left, region.Top, 0, 0, System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Size, System.Drawing.CopyPixelOperation.SourceCopy);
-            var ms = new MemoryStream();
+            // The bitmap has the full bounds of the primary screen, and all of it is copied,
+            // taskbar included.
+            using System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(region.Width, region.Height, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+            using System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(bitmap);
+            g.CopyFromScreen(region.Left, region.Top, 0, 0, region.Size, System.Drawing.CopyPixelOperation.SourceCopy);
+            using var ms = new MemoryStream();
             bitmap.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
 
             return Convert.ToBase64String(ms.ToArray());
@@ -611,10 +612,10 @@ namespace AlmeRia.App.Commands
                 var pathDestination = Path.Combine(_configuration.AppSettings.ScreenshotPath, pathTreeView, nameFile);
                 Directory.CreateDirectory(pathFolder);
 
-                // The bytes are saved as JPEG even though the file name ends in .png.
+                // The stored JPEG is written as PNG, the type its file name gives.
                 using (System.Drawing.Image image = System.Drawing.Image.FromStream(new MemoryStream(bytes)))
                 {
-                   image.Save(pathDestination, System.Drawing.Imaging.ImageFormat.Jpeg);
+                   image.Save(pathDestination, System.Drawing.Imaging.ImageFormat.Png);
                 }
 
                 if (openPrint)
@@ -626,7 +627,7 @@ namespace AlmeRia.App.Commands
             }
             catch (Exception e)
             {
-                _logger.LogError(e.Message, e);
+                _logger.LogError(e, e.Message);
                 throw e;
             }
         }
@@ -655,7 +656,7 @@ namespace AlmeRia.App.Commands
             }
             catch (Exception e)
             {
-                _logger.LogError(e.Message, e);
+                _logger.LogError(e, e.Message);
                 throw e;
             }
         }
@@ -671,7 +672,7 @@ namespace AlmeRia.App.Commands
             }
             catch (Exception e)
             {
-                _logger.LogError(e.Message, e);
+                _logger.LogError(e, e.Message);
                 throw e;
             }
         }
@@ -684,7 +685,7 @@ namespace AlmeRia.App.Commands
             }
             catch (Exception e)
             {
-                _logger.LogError(e.Message, e);
+                _logger.LogError(e, e.Message);
                 throw e;
             }
         }
@@ -697,7 +698,7 @@ namespace AlmeRia.App.Commands
             }
             catch (Exception e)
             {
-                _logger.LogError(e.Message, e);
+                _logger.LogError(e, e.Message);
                 throw e;
             }
         }

@@ -20,7 +20,7 @@ public static class StringExtension
 
     /// <summary>
     /// Returns the text between the first strStart and the next strEnd after it, or an empty string
-    /// when either marker is absent.
+    /// when either marker is absent or no strEnd follows the strStart.
     /// </summary>
     public static string GetBetween(this string strSource, string strStart, string strEnd)
     {
@@ -31,7 +31,8 @@ public static class StringExtension
         {
             Start = strSource.IndexOf(strStart, 0) + strStart.Length;
             End = strSource.IndexOf(strEnd, Start);
-            return strSource.Substring(Start, End - Start);
+            if (End >= 0)
+                return strSource.Substring(Start, End - Start);
         }
 
         return "";

@@ -21,7 +21,7 @@ public static class VariableExtension
 
     /// <summary>
     /// Builds one grid row: four fixed execution cells first, then one value per column in column
-    /// order. Columns without a stored value add no cell, so later values shift left.
+    /// order. A column without a stored value gets an empty cell, so later values stay in their columns.
     /// </summary>
     public static object[] TransformArrayVariableValues(this IList<DataGridViewColumn> columns, Execution execution, IList<ExecutionVariable> executionVariables, IList<Variable> variables)
     {
@@ -42,6 +42,10 @@ public static class VariableExtension
             {
                 result.Add(value);
             }
+            else
+            {
+                result.Add("");
+            }
         });
 
         return result.ToArray();
@@ -49,7 +53,7 @@ public static class VariableExtension
 
     /// <summary>
     /// Same column-to-value mapping as above but without the leading execution cells; missing
-    /// values are likewise dropped rather than left blank.
+    /// values are likewise left blank.
     /// </summary>
     public static object[] TransformArrayVariableValuesForGherkinExporter(this IList<DataGridViewColumn> columns, Execution execution, IList<ExecutionVariable> executionVariables, IList<Variable> variables)
     {
@@ -63,6 +67,10 @@ public static class VariableExtension
             if (value != null)
             {
                 result.Add(value);
+            }
+            else
+            {
+                result.Add("");
             }
         });
 
