@@ -27,9 +27,10 @@ public class AddEdiProject : Form, IFormActionsEditable<Projects, Projects>, IMe
     private static readonly string baseSQLite = $"data source={dataBasePath}";
     private Projects? vwProject;
     /// <summary>
-    /// The SQLite file that an edit leaves behind, deleted by Edit once the settings are saved.
+    /// Set when an edit leaves the project's old SQLite file behind; Edit deletes it once the
+    /// settings are saved.
     /// </summary>
-    private string? oldFileToDelete;
+    private bool deleteOldFile;
     private readonly string? modeExecution;
     public AddEdiProject(string mode, int index = 0)
     {
@@ -272,7 +273,7 @@ public class AddEdiProject : Form, IFormActionsEditable<Projects, Projects>, IMe
         {
             // The file is copied to its new name before the connection test and the save; the old
             // file is deleted only once the settings are saved, so a failure keeps it.
-            oldFileToDelete = null;
+            deleteOldFile = false;
             successAction = CopyFileDatabase(project.NameProject, true);
         }
 
@@ -302,9 +303,9 @@ public class AddEdiProject : Form, IFormActionsEditable<Projects, Projects>, IMe
         }
 
         // The old SQLite file that the edit renamed or gave up goes once the settings no longer name it.
-        if (successAction && oldFileToDelete != null)
+        if (successAction && deleteOldFile)
         {
-            File.Delete(oldFileToDelete);
+            successAction = DeleteExistentFileOrAndCreateNew(vwProject.NameProject);
         }
 
         // Action after save
@@ -874,7 +875,7 @@ public class AddEdiProject : Form, IFormActionsEditable<Projects, Projects>, IMe
                                 // without overwrite throws if the new name already exists, and
                                 // that exception is caught below and turned into a false result.
                                 File.Copy(fixedFile, destinyFile);
-                                oldFileToDelete = fixedFile;
+                                deleteOldFile = true;
                             }
                         }
                         // Only delete SQLite file and doesn't rename because SQLServer was choosen
@@ -882,7 +883,7 @@ public class AddEdiProject : Form, IFormActionsEditable<Projects, Projects>, IMe
                         {
                             // Switching the project to SQL Server removes its SQLite file instead
                             // of renaming it.
-                            oldFileToDelete = fixedFile;
+                            deleteOldFile = true;
                         }
                     }
                     else
@@ -891,7 +892,7 @@ public class AddEdiProject : Form, IFormActionsEditable<Projects, Projects>, IMe
                         {
                             // Same name but the backend changed to SQL Server, so the old file is
                             // deleted.
-                            oldFileToDelete = fixedFile;
+                            deleteOldFile = true;
                         }
                     }
                 }

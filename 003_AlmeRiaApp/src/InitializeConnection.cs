@@ -244,18 +244,9 @@ namespace AlmeRia.App
             cBoxProjects.Items.Clear();
             foreach (var project in AppSettingsInfo.AppSettings.Projects)
             {
-                string databaseName = project.NameProject;
                 if (!string.IsNullOrEmpty(project.NameProject))
                 {
-                    if (!string.IsNullOrEmpty(project.Connections.Homolog.SQLite.ConnectionString))
-                    {
-                        databaseName = project.NameProject;
-                    }
-                    if (!string.IsNullOrEmpty(project.Connections.Homolog.SQLServer.ConnectionString))
-                    {
-                        databaseName = project.NameProject;
-                    }
-                    cBoxProjects.Items.Add(databaseName);
+                    cBoxProjects.Items.Add(project.NameProject);
 
                 }
             }

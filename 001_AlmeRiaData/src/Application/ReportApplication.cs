@@ -35,16 +35,12 @@ namespace AlmeRia.Data.Application
             extent.AttachReporter(sparkReporter);
             extent.GherkinDialect = "pt";
 
-            var globalStartTime = DateTime.Now;
-            // Starts ten years back so the first real execution end time always replaces it.
-            var globalEndTime = DateTime.Now.AddYears(-10);
-
             foreach (var id in features)
             {
-                // Each feature's span starts again from the same values, so it covers only its own
-                // executions.
-                globalStartTime = DateTime.Now;
-                globalEndTime = DateTime.Now.AddYears(-10);
+                // Each feature's span starts here, so it covers only its own executions.
+                var globalStartTime = DateTime.Now;
+                // Starts ten years back so the first real execution end time always replaces it.
+                var globalEndTime = DateTime.Now.AddYears(-10);
                 var feature = _applicationCommand.GetFeature(id);
                 var scenarios = _applicationCommand.GetScenarios(id);
 

@@ -38,14 +38,7 @@ public static class VariableExtension
             var variable = variables.ToList().Where(b => b.KeyId == element.Name).FirstOrDefault();
             var value = executionVariables.ToList().Where(executionVariable => executionVariable.VariableId == variable?.Id).FirstOrDefault()?.Value;
 
-            if (value != null)
-            {
-                result.Add(value);
-            }
-            else
-            {
-                result.Add("");
-            }
+            result.Add(value ?? "");
         });
 
         return result.ToArray();
@@ -64,14 +57,7 @@ public static class VariableExtension
             var variable = variables.ToList().Where(b => b.KeyId == element.Name).FirstOrDefault();
             var value = executionVariables.ToList().Where(executionVariable => executionVariable.VariableId == variable?.Id).FirstOrDefault()?.Value;
 
-            if (value != null)
-            {
-                result.Add(value);
-            }
-            else
-            {
-                result.Add("");
-            }
+            result.Add(value ?? "");
         });
 
         return result.ToArray();
