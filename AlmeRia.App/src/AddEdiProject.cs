@@ -200,7 +200,7 @@ public class AddEdiProject : Form, IFormActionsEditable<Projects, Projects>, IMe
         bool successAction = true;
         var databaseSelected = TreatReturnComponents.ComboBoxDatabases(cBoxDatabase.SelectedIndex, InitializeConnection.hashDatabaseAvailable);
         var strConnection = "";
-        var basePath = "";
+        var filePath = "";
 
         // Set project properties
         project.NameProject = txtBoxProjectName.Text.Trim();
@@ -227,10 +227,10 @@ public class AddEdiProject : Form, IFormActionsEditable<Projects, Projects>, IMe
         // In this case, it is SQLite database
         else if (databaseSelected == InitializeConnection.hashDatabaseAvailable.GetValueOrDefault("nameSQLite"))
         {
-            basePath += baseSQLite + project.NameProject + InitializeConnection.hashDatabaseAvailable.GetValueOrDefault("extensionSQLite");
+            filePath += baseSQLite + project.NameProject + InitializeConnection.hashDatabaseAvailable.GetValueOrDefault("extensionSQLite");
 
             project.Connections.Homolog.SQLite.DatabaseName = cBoxDatabase.Text;
-            project.Connections.Homolog.SQLite.ConnectionString = basePath;
+            project.Connections.Homolog.SQLite.ConnectionString = filePath;
 
             project.Connections.Homolog.SQLServer.DatabaseName = null!;
             project.Connections.Homolog.SQLServer.ConnectionString = null!;

@@ -39,15 +39,15 @@ public static class StepExtension
     /// </summary>
     public static ExecutionStep TransformStepsInExecutionStep(this Step step, int executionId)
     {
-        var obj = new ExecutionStep();
+        var executionStep = new ExecutionStep();
 
-        obj.ExecutionId = executionId;
-        obj.ExecutionStepStatus = ExecutionStepStatus.Undefined;
-        obj.PrintId = null;
-        obj.StepId = step.Id;
-        obj.Id = 0;
+        executionStep.ExecutionId = executionId;
+        executionStep.ExecutionStepStatus = ExecutionStepStatus.Undefined;
+        executionStep.PrintId = null;
+        executionStep.StepId = step.Id;
+        executionStep.Id = 0;
 
-        return obj;
+        return executionStep;
     }
 
     public static IList<ExecutionStep> TransformStepsInExecutionSteps(this IList<Step> steps, int executionId)

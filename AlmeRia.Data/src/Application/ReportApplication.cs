@@ -49,9 +49,8 @@ namespace AlmeRia.Data.Application
 
                 foreach (var scenario in scenarios)
                 {
-                    var scenarioReportId = scenario.Id;
-                    var executions = _applicationCommand.GetExecutions(scenarioReportId);
-                    var variables = _applicationCommand.GetVariablesByScenario(scenarioReportId);
+                    var executions = _applicationCommand.GetExecutions(scenario.Id);
+                    var variables = _applicationCommand.GetVariablesByScenario(scenario.Id);
 
                     // Newest executions are added first, so each one becomes its own scenario node
                     // in descending date order.
@@ -64,7 +63,7 @@ namespace AlmeRia.Data.Application
                         if (executionsSteps.Count == 0)
                             continue;
 
-                        var steps = _applicationCommand.GetSteps(scenarioReportId).ToList().OrderBy(step => step.Order).ToList();
+                        var steps = _applicationCommand.GetSteps(scenario.Id).ToList().OrderBy(step => step.Order).ToList();
                         var executionVariables = _applicationCommand.GetExecutionVariablesByExecution(execution.Id).ToList();
                         // The node title carries every variable value of this execution, so
                         // repeated runs of one scenario can be told apart.
@@ -94,17 +93,17 @@ namespace AlmeRia.Data.Application
                             if (executionStep.PrintId != null)
                                 print = _applicationCommand.GetPrint((int)executionStep.PrintId);
 
-                            ExtentTest step1 = null;
+                            ExtentTest stepReport = null;
 
                             // Keyword ids 1 to 4 map to Dado, Quando and Então; id 2 and any
                             // unknown id fall back to E.
                             switch (step.KeyWordId)
                             {
-                                case 1: step1 = scenarioReport.CreateNode(new GherkinKeyword("Dado"), ReplaceVariableNameByValue(stepDescription, variables, scenarioVariables), ""); break;
-                                case 2: step1 = scenarioReport.CreateNode(new GherkinKeyword("E"), ReplaceVariableNameByValue(stepDescription, variables, scenarioVariables), ""); break;
-                                case 3: step1 = scenarioReport.CreateNode(new GherkinKeyword("Quando"), ReplaceVariableNameByValue(stepDescription, variables, scenarioVariables), ""); break;
-                                case 4: step1 = scenarioReport.CreateNode(new GherkinKeyword("Então"), ReplaceVariableNameByValue(stepDescription, variables, scenarioVariables), ""); break;
-                                default: step1 = scenarioReport.CreateNode(new GherkinKeyword("E"), ReplaceVariableNameByValue(stepDescription, variables, scenarioVariables), ""); break;
+                                case 1: stepReport = scenarioReport.CreateNode(new GherkinKeyword("Dado"), ReplaceVariableNameByValue(stepDescription, variables, scenarioVariables), ""); break;
+                                case 2: stepReport = scenarioReport.CreateNode(new GherkinKeyword("E"), ReplaceVariableNameByValue(stepDescription, variables, scenarioVariables), ""); break;
+                                case 3: stepReport = scenarioReport.CreateNode(new GherkinKeyword("Quando"), ReplaceVariableNameByValue(stepDescription, variables, scenarioVariables), ""); break;
+                                case 4: stepReport = scenarioReport.CreateNode(new GherkinKeyword("Então"), ReplaceVariableNameByValue(stepDescription, variables, scenarioVariables), ""); break;
+                                default: stepReport = scenarioReport.CreateNode(new GherkinKeyword("E"), ReplaceVariableNameByValue(stepDescription, variables, scenarioVariables), ""); break;
                             }
 
                             // Every status not listed here stops the whole report with an
@@ -112,13 +111,13 @@ namespace AlmeRia.Data.Application
                             switch (executionStep.ExecutionStepStatus)
                             {
                                 case ExecutionStepStatus.Undefined:
-                                case ExecutionStepStatus.NotExecuted: step1.Skip(""); break;
-                                case ExecutionStepStatus.Passed: step1.Pass(message);
+                                case ExecutionStepStatus.NotExecuted: stepReport.Skip(""); break;
+                                case ExecutionStepStatus.Passed: stepReport.Pass(message);
                                     if (print is not null)
-                                        step1.AddScreenCaptureFromBase64String(print.Base64, print.GeneratedAt.ToString("yyyyMMdd")); break;
-                                case ExecutionStepStatus.Fail: step1.Fail(message);
+                                        stepReport.AddScreenCaptureFromBase64String(print.Base64, print.GeneratedAt.ToString("yyyyMMdd")); break;
+                                case ExecutionStepStatus.Fail: stepReport.Fail(message);
                                     if (print is not null)
-                                        step1.AddScreenCaptureFromBase64String(print.Base64, print.GeneratedAt.ToString("yyyyMMdd")); break;
+                                        stepReport.AddScreenCaptureFromBase64String(print.Base64, print.GeneratedAt.ToString("yyyyMMdd")); break;
 
                                 default: throw new Exception($"Execution step status {executionStep.ExecutionStepStatus} not mapped");
                             }
@@ -127,8 +126,8 @@ namespace AlmeRia.Data.Application
                             // recorded times are not copied.
                             if (executionStep.ExecutionStepStatus != ExecutionStepStatus.NotExecuted && executionStep.ExecutionStepStatus != ExecutionStepStatus.Undefined)
                             {
-                                step1.Model.StartTime = executionStep.StartTime;
-                                step1.Model.EndTime = executionStep.EndTime;
+                                stepReport.Model.StartTime = executionStep.StartTime;
+                                stepReport.Model.EndTime = executionStep.EndTime;
                             }
 
                         });

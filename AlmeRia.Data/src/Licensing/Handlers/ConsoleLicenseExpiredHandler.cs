@@ -8,7 +8,7 @@ namespace AlmeRia.Data.Licensing.Handlers
         /// <summary>
         /// Throws after printing, so the caller of the notifier sees an InvalidOperationException.
         /// </summary>
-        public void ShowExpiredLicenseMessage(string message, bool s)
+        public void ShowExpiredLicenseMessage(string message, bool shouldCloseApp)
         {
             Console.WriteLine("[ALERTA] " + message);
             throw new InvalidOperationException("A licença está expirada");
