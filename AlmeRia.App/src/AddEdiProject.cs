@@ -353,8 +353,7 @@ public class AddEdiProject : Form, IFormActionsEditable<Projects, Projects>, IMe
                 // Reassign the index of each record
                 else
                 {
-                    List<Projects> p_list = AppSettingsInfo.AppSettings.Projects;
-                    for (int i = 0; i < p_list.Count; i++)
+                    for (int i = 0; i < AppSettingsInfo.AppSettings.Projects.Count; i++)
                     {
                         // After RemoveAt, the entries that followed the removed one have shifted
                         // down by one. Renumbering keeps IndexProject equal to the list position,

@@ -363,7 +363,6 @@ namespace AlmeRia.App
             try 
             {
                 ExecutionStep executionStep = getCurrentExecutionStep();
-                var step = _scenarioCommand.GetExecutionStepDetailsByExecutionStep(executionStep.Id);
                 executionStep.StartTime = startTime;
                 executionStep.EndTime = DateTime.Now;
                 executionStep.ExecutionStepStatus = ExecutionStepStatus.Passed;
@@ -534,20 +533,19 @@ namespace AlmeRia.App
             {
                 ExecutionStep executionStep = getCurrentExecutionStep();
                 ExecutionStepDetails currentStep = _scenarioCommand.GetExecutionStepDetailsByExecutionStep(executionStep.Id);
-                using var enviroment = new ExecutionObs(currentStep.Description);
+                using var executionObs = new ExecutionObs(currentStep.Description);
 
                 // The window is hidden while the modal note dialog is open, so the always-on-top
                 // form does not cover it, and shown again whatever happens to the note.
                 this.Hide();
-                enviroment.ShowDialog();
+                executionObs.ShowDialog();
 
                 // ExecutionStepId 0 means no detail is stored yet. A new non-empty note is added,
                 // an existing note with text is updated, and an existing note cleared to empty is
                 // removed. A new empty note does nothing. A note of blanks counts as empty.
-                if (enviroment._isSaved)
+                if (executionObs._isSaved)
                 {
-                    currentStep.ExecutionStepId = currentStep.ExecutionStepId;
-                    currentStep.Description = enviroment._Description.Trim();
+                    currentStep.Description = executionObs._Description.Trim();
 
                     if (currentStep.ExecutionStepId == 0 && !string.IsNullOrEmpty(currentStep.Description))
                     {

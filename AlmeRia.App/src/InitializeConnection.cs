@@ -20,7 +20,7 @@ namespace AlmeRia.App
 
         public static Dictionary<string, string> hashDatabaseAvailable = new();
 
-        private readonly AlmeRia.Data.Licensing.Services.LicenseManager _licenseManager;
+        private readonly LicenseManager _licenseManager;
         private readonly ILogger<AlmeRiaApplication> _logger;
 
         private bool _licenseAlreadyChecked = false;
@@ -211,9 +211,9 @@ namespace AlmeRia.App
             var appSettings = new AppSettings();
             try
             {
-                dynamic? dysAppSettings = jConfig["AppSettings"];
+                dynamic? appSettingsSection = jConfig["AppSettings"];
 
-                appSettings = JsonConvert.DeserializeObject<AppSettings>(dysAppSettings.ToString());
+                appSettings = JsonConvert.DeserializeObject<AppSettings>(appSettingsSection.ToString());
 
             }
             catch (Exception ex)
@@ -270,8 +270,6 @@ namespace AlmeRia.App
         private string GetDatabaseNameString(string fieldSearch, string limitSearch, Projects projects)
         {
             var connectionString = "";
-            string nameString1 = fieldSearch;
-            string stopChar = limitSearch;
             string resultado = "";
             bool stringCompleta = false;
             string stringChecarNomeSite = "";
@@ -288,13 +286,13 @@ namespace AlmeRia.App
             for (int contCharString = 0; contCharString < connectionString.Length; contCharString++)
             {
                 int contChar = contCharString;
-                foreach (var item in nameString1.ToLower())
+                foreach (var item in fieldSearch.ToLower())
                 {
                     if (contChar < connectionString.Length && connectionString.ToLower()[contChar] == item)
                     {
                         stringChecarNomeSite += connectionString[contChar];
                         contChar++;
-                        if (stringChecarNomeSite == nameString1)
+                        if (stringChecarNomeSite == fieldSearch)
                         {
                             stringCompleta = true;
                         }
@@ -309,7 +307,7 @@ namespace AlmeRia.App
 
                 if (stringCompleta)
                 {
-                    while (contChar < connectionString.Length && connectionString[contChar].ToString().ToLower() != stopChar)
+                    while (contChar < connectionString.Length && connectionString[contChar].ToString().ToLower() != limitSearch)
                     {
                         resultado += connectionString[contChar];
                         contChar++;

@@ -541,10 +541,9 @@ public partial class JIRAImportScenario : Form
     private void CheckIfFeatureExists(string scenario, RepositoryEntity entity)
     {
         var scenarios = scenario.Split('|');
-        RepositoryEntity? entityToCompare = null;
         // Same name-and-highest-Id rule as BuildTreeFeatureAndScenario, so both methods pick the
         // same feature.
-        entityToCompare = entity.Children.Where(feature => feature.Name.Trim() == scenarios[0].Trim() || feature.Name.Trim().StartsWith(scenarios[0].Trim() + "_Novo")).OrderByDescending(p => p.Id).FirstOrDefault();
+        RepositoryEntity? entityToCompare = entity.Children.Where(feature => feature.Name.Trim() == scenarios[0].Trim() || feature.Name.Trim().StartsWith(scenarios[0].Trim() + "_Novo")).OrderByDescending(p => p.Id).FirstOrDefault();
         if (entityToCompare != null)
         {
             entityToCompare.Children = _repositoryCommand.GetChildren(entityToCompare.UniqueName)!;
@@ -555,9 +554,8 @@ public partial class JIRAImportScenario : Form
     private bool BuildScenarios(string scenario, RepositoryEntity scenarioNode)
     {
         XRayService xRayService = new XRayService();
-        var infoPath = scenario;
         // A NullReferenceException follows if nothing is returned for the feature name.
-        var infoParent = xRayService.GetScenariosByProject(infoPath).FirstOrDefault();
+        var infoParent = xRayService.GetScenariosByProject(scenario).FirstOrDefault();
 
         var scenarioUniqueName = "scenario_" + scenarioNode.Id.ToString();
 

@@ -397,7 +397,7 @@ namespace AlmeRia.App
             _loading = true;
             _keyWords = _scenarioCommand.GetKeyWords();
             colKeyword.Items.Clear();
-            colKeyword.Items.AddRange(_keyWords.Select(keyWord => (object)keyWord.Description).ToArray());
+            colKeyword.Items.AddRange(_keyWords.Select(keyWord => keyWord.Description).ToArray());
             gridSteps.Rows.Clear();
             foreach (var step in _scenarioCommand.GetSteps(_selectedScenario!.Id).OrderBy(step => step.Order))
             {

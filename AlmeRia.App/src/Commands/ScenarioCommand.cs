@@ -317,7 +317,6 @@ namespace AlmeRia.App.Commands
                 // Stored variables for this step, compared by KeyId with the variables found in
                 // the step's current content.
                 var oldVariables = _applicationCommand.GetVariables(step.Id);
-                _applicationCommand.GetVariablesByScenario(step.ScenarioId);
 
                 var variablesToUpdate = step.GetVariables().ToList();
 
@@ -497,8 +496,7 @@ namespace AlmeRia.App.Commands
         {
             try
             {
-                var now = DateTime.Now;
-                var print = GeneratePrint(now);
+                var print = GeneratePrint(DateTime.Now);
 
                 var step = _applicationCommand.GetExecutionStep(executionStepId);
 
@@ -547,8 +545,7 @@ namespace AlmeRia.App.Commands
         {
             var base64 = SavePrintToBase64();
 
-            var print = _applicationCommand.AddPrint(new Print() { Base64 = base64, GeneratedAt = generateTime });
-            return print;
+            return _applicationCommand.AddPrint(new Print() { Base64 = base64, GeneratedAt = generateTime });
         }
 
         /// <summary>
@@ -556,7 +553,7 @@ namespace AlmeRia.App.Commands
         /// </summary>
         private string SavePrintToBase64()
         {
-            var region = new System.Drawing.Rectangle(System.Windows.Forms.Screen.PrimaryScreen.Bounds.X, System.Windows.Forms.Screen.PrimaryScreen.Bounds.Y, System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width, System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height);
+            var region = System.Windows.Forms.Screen.PrimaryScreen.Bounds;
             // The bitmap has the full bounds of the primary screen, and all of it is copied,
             // taskbar included.
             using System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(region.Width, region.Height, System.Drawing.Imaging.PixelFormat.Format32bppArgb);

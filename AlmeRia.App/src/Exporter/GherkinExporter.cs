@@ -22,7 +22,6 @@ public class GherkinExporter
     {
         _scenarioCommand = scenarioCommand;
         StringBuilder sb = new StringBuilder();
-        sb.Clear();
         sb.AppendLine("#language: pt");
         sb.AppendLine(writeFeature(feature));
 
@@ -57,10 +56,9 @@ public class GherkinExporter
     /// </summary>
     private void writeExamples(int scenarioId, StringBuilder sb)
     {
-        var variables = new List<Variable>();
+        var variables = _scenarioCommand.GetVariables(scenarioId).ToList();
         var sizes = new List<int>();
         var values = new List<List<string>>();
-        variables = _scenarioCommand.GetVariables(scenarioId).ToList();
 
         variables.ForEach(v =>
         {

@@ -2,9 +2,6 @@ using Microsoft.EntityFrameworkCore;
 using AlmeRia.Data.Infrastructure.Configuration;
 using AlmeRia.Data.Models.License;
 using AlmeRia.Domain.Entities;
-using Console = System.Console;
-using Directory = System.IO.Directory;
-using Path = System.IO.Path;
 namespace AlmeRia.Data.Infrastructure.DataAccess;
 
 public class DataBaseAccess : DbContext, IDataBaseAccess
