@@ -605,15 +605,15 @@ namespace AlmeRia.Data.Application
         /// </summary>
         public ExecutionStepDetails GetExecutionStepDetailsByExecutionStep(int executionStepId)
         {
-            var p = _dataBaseAccess.Context()
+            var executionStepDetails = _dataBaseAccess.Context()
                 .ExecutionStepDetails.Where(p => p.ExecutionStepId == executionStepId)
                 .FirstOrDefault();
-            if (p == null)
+            if (executionStepDetails == null)
             {
-                p = new ExecutionStepDetails();
+                executionStepDetails = new ExecutionStepDetails();
             }
-            _dataBaseAccess.Context().DetachContext(p);
-            return p;
+            _dataBaseAccess.Context().DetachContext(executionStepDetails);
+            return executionStepDetails;
         }
 
         public void UpdateExecutionStepDetailsByExecutionStep(ExecutionStepDetails executionStepDetails)
@@ -638,14 +638,14 @@ namespace AlmeRia.Data.Application
         {
             try
             {
-                // A step with no execution rows leaves p empty, and then nothing is removed or
-                // saved.
-                var p = _dataBaseAccess.Context().ExecutionStep.Where(p => p.StepId == stepId).ToList();
+                // A step with no execution rows leaves executionSteps empty, and then nothing is
+                // removed or saved.
+                var executionSteps = _dataBaseAccess.Context().ExecutionStep.Where(p => p.StepId == stepId).ToList();
 
-                if (p.Count > 0)
+                if (executionSteps.Count > 0)
                 {
 
-                    _dataBaseAccess.Context().RemoveRange(p);
+                    _dataBaseAccess.Context().RemoveRange(executionSteps);
                     _dataBaseAccess.Context().SaveChanges();
                 }
             }
